@@ -27,7 +27,7 @@ public class BossManager : MonoBehaviour {
 
 	private bool isLoop;
 
-	private bool showEffect;
+	private bool showEffect = true;
 
 	void Start () {
 		this.initNPCData (bossName);

@@ -12,6 +12,11 @@ public class GamePayImpl : MonoBehaviour,GamePay {
 
 		public static Pay_State payState = Pay_State.PAY_END;
 		
+		void Awake () {
+				GameManager.init(this);
+				DontDestroyOnLoad(gameObject);
+		}
+
 		public void pay(int payPointNum)
 		{
 				payState = Pay_State.PAY_REQUEST;

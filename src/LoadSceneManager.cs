@@ -1,4 +1,6 @@
 using UnityEngine;
+using System;
+using System.Collections;
 
 public class LoadSceneManager : MonoBehaviour {
 
@@ -9,7 +11,37 @@ public class LoadSceneManager : MonoBehaviour {
 
 	public GameObject logo;
 
+	/// <summary>
+	/// Letterboxes the camera, writes a new player's save when there is none, and lets the map
+	/// load its animations and pools again on this launch.
+	/// </summary>
 	private void Awake () {
+		setCamera ();
+		if (!PlayerPrefs.HasKey ("OpenLevelId")) {
+			PlayerPrefs.SetInt ("OpenLevelId", 1);
+			PlayerPrefs.SetInt ("AngelManual", 5);
+			PlayerPrefs.SetInt ("AngleResourse", 1);
+			PlayerPrefs.SetInt ("BgVoice", 1);
+			PlayerPrefs.SetInt ("SoundVoice", 1);
+			PlayerPrefs.SetString ("Name", "天使");
+			AngleInfo.Angle.Rank = 1;
+			NPCPropertyInfo info = ReadConfigureInfo.ReadNpcInfo (100001);
+			PrefsUtil.SetArrayInt ("SkillIds", info.SkillIds);
+			PlayerPrefs.SetInt ("BaseSidestep", info.Sidestep);
+			PlayerPrefs.SetInt ("BaseCrit", info.Crit);
+			PlayerPrefs.SetInt ("Energy", info.Energy);
+			PlayerPrefs.SetInt ("BaseHealth", info.Health);
+			PlayerPrefs.SetInt ("BaseProtectLevel", info.ProtectLevel);
+			PlayerPrefs.SetInt ("BaseAttackLevel", info.AttackLevel);
+			PlayerPrefs.SetFloat ("AtkTime", info.AtkTime);
+			PlayerPrefs.SetFloat ("WalkSpeed", info.WalkSpeed);
+			// Line 1: the levels whose pass gives gold; line 2: the gold of each.
+			string[] rewards = Resources.Load<TextAsset> ("Config/LevelReward").text.Split ('\n');
+			PrefsUtil.SetArrayInt ("LevelRewardId", Array.ConvertAll (rewards [0].Trim ().Split (','), int.Parse));
+			PrefsUtil.SetArrayInt ("LevelRewardAmount", Array.ConvertAll (rewards [1].Trim ().Split (','), int.Parse));
+			GamePropManager.Instance.refrashAnglePreprotyInfos ();
+		}
+		PlayerPrefs.SetInt ("alreadyLoad", 0);
 	}
 
 	/// <summary>
@@ -18,6 +50,17 @@ public class LoadSceneManager : MonoBehaviour {
 	/// </summary>
 	private void Start () {
 		logo.transform.localScale = new Vector3 (1 / getWidthScale (camera), 1 / getHeightScale (camera), 1);
+		StartCoroutine (loadMap ());
+	}
+
+	/// <summary>
+	/// After the logo has shown, the loading scene loads the map.
+	/// </summary>
+	private IEnumerator loadMap () {
+		yield return new WaitForSeconds (2);
+		PlayerPrefs.SetString ("LastScene", "LoadScene");
+		PlayerPrefs.SetString ("LoadScene", "MapScene");
+		Application.LoadLevel ("LoadingScene");
 	}
 
 	public static float getWidthScale(Camera cam){

@@ -76,7 +76,7 @@ public class ManualTip : MonoBehaviour {
 
 		private void updateManualTime(int time)
 		{
-				if(time > 60)
+				if(time >= 60)
 				{
 						if(time/60 < 10)
 						{

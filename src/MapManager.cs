@@ -7,7 +7,7 @@ using DragonBones.Utils;
 using DragonBones.Objects;
 using System.Collections.Generic;
 using System;
-using Com.Norbenia.Utils;
+using Com.Viperstudio.Utils;
 using DragonBones.Factorys;
 using UnityEngine.UI;
 
@@ -799,7 +799,7 @@ public class MapManager : MonoBehaviour {
 		tip.transform.parent=guiLayer.transform;
 		tip.GetComponent<RectTransform>().localPosition=Vector3.zero;
 		tip.GetComponent<RectTransform>().localScale= new Vector3(1,1,1);
-		tip.GetComponent<RewardTipManager>().initInfo(props);
+		tip.GetComponent<RewardTipManager>().initInfo(showProps.ToArray());
 	}
 
 	private string[] tips;

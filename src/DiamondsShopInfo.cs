@@ -1,0 +1,4 @@
+public class DiamondsShopInfo {
+	public int PayPoint;
+	public int Diamonds;
+}

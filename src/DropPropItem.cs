@@ -1,0 +1,4 @@
+public class DropPropItem {
+	public int Id;
+	public int DropProbability;
+}

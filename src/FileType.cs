@@ -1,0 +1,4 @@
+public class FileType {
+
+	public const int SOUND_BUTTON = 4;
+}

@@ -1,0 +1,4 @@
+public interface GamePay {
+
+	void pay (int payPointNum);
+}

@@ -1,0 +1,4 @@
+public class GamePrefabPoolManager {
+
+	public SpawnPool spawnPool = new SpawnPool ();
+}

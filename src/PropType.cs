@@ -1,0 +1,3 @@
+public enum PropType {
+	EQUIPMENT = 1
+}

@@ -1,0 +1,4 @@
+public class SkillInfo {
+	public int Id;
+	public string Name;
+}

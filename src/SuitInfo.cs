@@ -1,0 +1,4 @@
+public class SuitInfo {
+	public int Id;
+	public string Name;
+}
