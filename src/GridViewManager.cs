@@ -125,7 +125,7 @@ public class GridViewManager : MonoBehaviour {
 			// -44); i = 5 lands at (-50, -136).
 			itemObjs [i].GetComponent<RectTransform> ().localPosition = new Vector3 (startPosition.x + i % column * offX, startPosition.y - col_y * offY, 0);
 			itemScripts [i] = itemObjs [i].GetComponent<BackpackItem> ();
-			itemScripts [i].initInfo (orderprops [i], 1, i, roleViewScript.gridViewScript);
+			itemScripts [i].initInfo (orderprops [i], orderprops [i].Overlap ? System.Array.FindAll (GamePropManager.Instance.BackpackIds, id => id == orderprops [i].Id).Length : 1, i, roleViewScript.gridViewScript);
 		}
 		// The prop guide appears once, pointing at orderprops[0], and the key is then deleted.
 		if (PlayerPrefs.HasKey ("guideProp")) {

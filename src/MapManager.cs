@@ -305,12 +305,9 @@ public class MapManager : MonoBehaviour {
         // loadEnd is read by Update, which hides the load layer on the next frame and resets the
         // scale of the map and GUI.
         loadEnd = true;
-        // startMove is set only when GuideLevel is not saved yet; moveLevelLayer is then started
-        // by Update.
-        if (!PlayerPrefs.HasKey("GuideLevel"))
-        {
-            startMove = true;
-        }
+        // startMove has Update start moveLevelLayer, which shows the tips for the scene the map
+        // was entered from.
+        startMove = true;
         yield return 2;
         Instantiate(Resources.Load<GameObject>("Prefab/Pool/MapParticleSystem"), Vector3.zero, Quaternion.identity);
     }
@@ -505,24 +502,13 @@ public class MapManager : MonoBehaviour {
 		// clears the flag stops this loop.
 		while (PlayerPrefs.GetInt("startRevivorManual") > 0) {
 			nowTime = int.Parse (DateTime.Now.ToString ("ddHHmmss"));
-			// A difference of at least 1000000 means the day digits differ, so days, hours,
-			// minutes and seconds are each subtracted and weighted: 5140320 to 6140320 gives
-			// 1*86400 = 86400 seconds.
-			if(nowTime-startTime>=1000000){
-				temp=((nowTime/1000000)-(startTime/1000000))*3600*24
-				+((nowTime%1000000/10000)-(startTime%1000000/10000))*3600
-					+((nowTime%1000000%10000/100)-(startTime%1000000%10000/100))*60
-					+((nowTime%1000000%10000%100)-(startTime%1000000%10000%100));
-			}else if(nowTime-startTime>=10000){
-				temp=((nowTime/10000)-(startTime/10000))*3600
-					+((nowTime%10000/100)-(startTime%10000/100))*60
-						+((nowTime%10000%100)-(startTime%10000%100));
-			}else if(nowTime-startTime>=100){
-				temp=((nowTime/100)-(startTime/100))*60
-					+((nowTime%100)-(startTime%100));
-			}else{
-				temp=(nowTime-startTime);
-			}
+			// Days, hours, minutes and seconds are each subtracted and weighted, so a time that
+			// crosses a minute, hour or day counts right: 5140320 to 6140320 gives 1*86400 = 86400
+			// seconds, and 5105950 to 5110003 gives 13.
+			temp=((nowTime/1000000)-(startTime/1000000))*3600*24
+			+((nowTime%1000000/10000)-(startTime%1000000/10000))*3600
+				+((nowTime%1000000%10000/100)-(startTime%1000000%10000/100))*60
+				+((nowTime%1000000%10000%100)-(startTime%1000000%10000%100));
 			// One point of AngelManual is refilled per 600 seconds; below that the top bar shows
 			// the seconds left, e.g. temp 120 shows 480.
 			if(temp<600){
