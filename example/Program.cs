@@ -20,6 +20,6 @@ public static class Program
 		Console.WriteLine("== scene LoadScene");
 		Scenes.Build("LoadScene");
 		for (float t = 0; t < seconds && !stop; t += 1f / 30) Engine.Step(1f / 30);
-		Console.WriteLine("== shown: " + string.Join(", ", Engine.Objects.Where(o => o.activeInHierarchy && o.name.EndsWith("(Clone)")).Select(o => o.name)));
+		Console.WriteLine("== shown: " + string.Join(", ", Engine.Objects.Where(o => o.activeInHierarchy && (o.name.EndsWith("(Clone)") || o.name.StartsWith("level_"))).Select(o => o.name)));
 	}
 }
