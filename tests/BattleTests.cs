@@ -211,6 +211,7 @@ public class BattleTests : GameTest
 		GoNextWaveTip wave = Make<GoNextWaveTip>("GoNextWaveTip");
 
 		Engine.Run(1.1f);
+		Assert.True(hurt.gameObject.activeSelf);
 		Assert.InRange(hurt.transform.localPosition.y, 2.5f, 3.7f);
 		Assert.Equal(Vector3.one, baoji.transform.localScale);
 		Assert.True(!dodge.activeSelf && dodge.transform.localPosition == new Vector3(0, 1.5f, 0) && dodgeMark.color.a == 0);

@@ -352,6 +352,8 @@ public class MapTests : GameTest
 		MapManager map = Map();
 		int before = MapManager.fightValue;
 		Assert.Equal(AngleInfo.Angle.Effective, before);
+		map.chargeFightChange();
+		Assert.Null(Find<FightUpTip>());
 		AngleInfo.Angle.AttackLevel += 50;
 		map.chargeFightChange();
 		FightUpTip tip = Find<FightUpTip>();

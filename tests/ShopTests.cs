@@ -204,6 +204,11 @@ public class ShopTests : GameTest
 		Assert.Equal(9, AngleInfo.Angle.Manual);
 		Assert.Equal("0", tip.currentDiamons.text);
 		Assert.Contains("获得体力1点", Watch(0.4f));
+		foreach (int d in new[] { 9, 10 }) {
+			AngleInfo.Angle.Diamonds = d;
+			tip.BtnManual5Click();
+			Assert.Equal(d < 10 ? ColorUtil._red : ColorUtil._waite, tip.dimaonsCount.color);
+		}
 		tip.BtnCloseClick();
 		Assert.False(MapTopInfo.onTipState);
 		Assert.False(tip.gameObject.activeSelf);
@@ -258,8 +263,17 @@ public class ShopTests : GameTest
 		Assert.Equal(Vector3.zero, lottery.showLotteryPart.transform.localScale);
 		AngleInfo.Angle.Diamonds = 51;
 		GamePropManager.Instance.WearDecorationIds = new int[0];
-		lottery.diamondLotteryClick();
-		seen = Watch(4.5f);
+		// the last of a diamond draw's five comes from the first group of the special table that hits
+		DropPropInfo special = ReadConfigureInfo.ReadDropInfo(ReadConfigureInfo.ReadLotteryInfo(10, 2).SpcailId);
+		List<DropPropItem[]> groups = special.MutexPorps;
+		special.MutexPorps = new List<DropPropItem[]> { new[] { new DropPropItem { Id = 316601, DropProbability = 10000 } }, new[] { new DropPropItem { Id = 312101, DropProbability = 10000 } } };
+		try {
+			lottery.diamondLotteryClick();
+			seen = Watch(4.5f);
+		} finally {
+			special.MutexPorps = groups;
+		}
+		Assert.Contains(Got(316601), seen);
 		Assert.Equal(1, AngleInfo.Angle.Diamonds);
 		Assert.Equal("50", lottery.againNum.text);
 		Assert.Equal(5, GamePropManager.Instance.BackpackIds.Length);
