@@ -1,5 +1,4 @@
 public enum GameState {
-	Playing,
 	Rivive,
 	FailResult
 }

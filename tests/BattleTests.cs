@@ -35,7 +35,7 @@ public class BattleTests : GameTest
 		g.angleManager = Make<AngleManager>("angel");
 		g.angleManager.health = 100;
 		g.currentLevelInfo = ReadConfigureInfo.ReadLevelInfo(3);
-		State = GameState.Playing;
+		State = GameState.FailResult;
 		MapTopInfo.onTipState = false;
 		return g;
 	}
@@ -85,11 +85,11 @@ public class BattleTests : GameTest
 		tip.btnOnClick();
 		Assert.True(AngleInfo.Angle.Diamonds == 4 && State == GameState.Rivive && !tip.gameObject.activeSelf);
 
-		State = GameState.Playing;
+		State = GameState.Rivive;
 		ReviveTip late = Make<ReviveTip>("tip");
 		late.initInfo(1);
 		Engine.Run(4.9f);
-		Assert.Equal(GameState.Playing, State);
+		Assert.Equal(GameState.Rivive, State);
 		Engine.Run(0.2f);
 		Assert.True(State == GameState.FailResult && !late.gameObject.activeSelf);
 	}
@@ -104,7 +104,7 @@ public class BattleTests : GameTest
 		free.btnOnClick();
 		Assert.Equal(GameState.Rivive, State);
 
-		State = GameState.Playing;
+		State = GameState.FailResult;
 		AngleInfo.Angle.Diamonds = 1;
 		Transform canvas = new GameObject("Canvas").transform;
 		ReviveTip tip = Make<ReviveTip>("tip");
@@ -117,12 +117,12 @@ public class BattleTests : GameTest
 		tip.btnOnClick();
 		Assert.True(AngleInfo.Angle.Diamonds == 0 && State == GameState.Rivive);
 
-		State = GameState.Playing;
+		State = GameState.Rivive;
 		Make<ReviveTip>("tip").initInfo(1);
 		MapTopInfo.onTipState = true;
 		try {
 			Engine.Run(6);
-			Assert.Equal(GameState.Playing, State);
+			Assert.Equal(GameState.Rivive, State);
 		} finally { MapTopInfo.onTipState = false; }
 		Engine.Run(5.1f);
 		Assert.Equal(GameState.FailResult, State);
