@@ -78,6 +78,7 @@ namespace UnityEngine
 			if (active == value) return;
 			active = value;
 			if (value) Wake();
+			else foreach (Coroutine co in Engine.coroutines) if (!co.owner.gameObject.activeInHierarchy) co.done = true;
 		}
 
 		public T GetComponent<T>() { return (T)(object)components.FirstOrDefault(c => c is T); }
