@@ -63,19 +63,7 @@ public class GamePayImpl : MonoBehaviour,GamePay {
 						Debug.Log("pay role up");
 						PlayerPrefs.SetInt("AngleResourse",3);
 						GlobalManager.loadAngle();
-						NPCPropertyInfo info = ReadConfigureInfo.ReadNpcInfo(100002);
-						PrefsUtil.SetArrayInt("SkillIds",info.SkillIds);
-						PlayerPrefs.SetInt("BaseSidestep",info.Sidestep);
-						PlayerPrefs.SetInt("BaseCrit",info.Crit);
-						PlayerPrefs.SetInt("Energy",info.Energy);
-						PlayerPrefs.SetInt("BaseHealth",info.Health);
-						PlayerPrefs.SetInt("BaseProtectLevel",info.ProtectLevel);
-						PlayerPrefs.SetInt("BaseAttackLevel",info.AttackLevel);
-						PlayerPrefs.SetFloat("AtkTime",info.AtkTime);
-						PlayerPrefs.SetFloat("HurtRatio",0);
-						PlayerPrefs.SetFloat("WalkSpeed",info.WalkSpeed);
-
-						GamePropManager.Instance.refrashAnglePreprotyInfos();
+						setAngleBase(100002);
 				}else if(payPoint == 5)
 				{	
 						PlayerPrefs.SetInt("payFailPoint_1",0);
@@ -116,6 +104,26 @@ public class GamePayImpl : MonoBehaviour,GamePay {
 						AngleInfo.Angle.Diamonds += 5;
 						MapTopInfo.updateInfo = true;
 				}
+		}
+
+		/// <summary>
+		/// The angel's skills, base stats and speeds from its NPC row; the hero's stats follow them.
+		/// </summary>
+		public static void setAngleBase(int npcId)
+		{
+				NPCPropertyInfo info = ReadConfigureInfo.ReadNpcInfo(npcId);
+				PrefsUtil.SetArrayInt("SkillIds",info.SkillIds);
+				PlayerPrefs.SetInt("BaseSidestep",info.Sidestep);
+				PlayerPrefs.SetInt("BaseCrit",info.Crit);
+				PlayerPrefs.SetInt("Energy",info.Energy);
+				PlayerPrefs.SetInt("BaseHealth",info.Health);
+				PlayerPrefs.SetInt("BaseProtectLevel",info.ProtectLevel);
+				PlayerPrefs.SetInt("BaseAttackLevel",info.AttackLevel);
+				PlayerPrefs.SetFloat("AtkTime",info.AtkTime);
+				PlayerPrefs.SetFloat("HurtRatio",0);
+				PlayerPrefs.SetFloat("WalkSpeed",info.WalkSpeed);
+
+				GamePropManager.Instance.refrashAnglePreprotyInfos();
 		}
 
 		public void payFail(string payPointNum)

@@ -25,21 +25,11 @@ public class LoadSceneManager : MonoBehaviour {
 			PlayerPrefs.SetInt ("SoundVoice", 1);
 			PlayerPrefs.SetString ("Name", "天使");
 			AngleInfo.Angle.Rank = 1;
-			NPCPropertyInfo info = ReadConfigureInfo.ReadNpcInfo (100001);
-			PrefsUtil.SetArrayInt ("SkillIds", info.SkillIds);
-			PlayerPrefs.SetInt ("BaseSidestep", info.Sidestep);
-			PlayerPrefs.SetInt ("BaseCrit", info.Crit);
-			PlayerPrefs.SetInt ("Energy", info.Energy);
-			PlayerPrefs.SetInt ("BaseHealth", info.Health);
-			PlayerPrefs.SetInt ("BaseProtectLevel", info.ProtectLevel);
-			PlayerPrefs.SetInt ("BaseAttackLevel", info.AttackLevel);
-			PlayerPrefs.SetFloat ("AtkTime", info.AtkTime);
-			PlayerPrefs.SetFloat ("WalkSpeed", info.WalkSpeed);
 			// Line 1: the levels whose pass gives gold; line 2: the gold of each.
 			string[] rewards = Resources.Load<TextAsset> ("Config/LevelReward").text.Split ('\n');
 			PrefsUtil.SetArrayInt ("LevelRewardId", Array.ConvertAll (rewards [0].Trim ().Split (','), int.Parse));
 			PrefsUtil.SetArrayInt ("LevelRewardAmount", Array.ConvertAll (rewards [1].Trim ().Split (','), int.Parse));
-			GamePropManager.Instance.refrashAnglePreprotyInfos ();
+			GamePayImpl.setAngleBase (100001);
 		}
 		PlayerPrefs.SetInt ("alreadyLoad", 0);
 	}
