@@ -105,16 +105,14 @@ namespace DragonBones {
 		public string Name;
 		public object Display;
 		public global::DragonBones.Animation.Animation Animation = new global::DragonBones.Animation.Animation ();
-		// Total time this armature has been advanced.
-		public float Time;
 
 		public Armature (string name, object display) {
 			Name = name;
 			Display = display;
 		}
 
+		// Nothing is drawn, so advancing moves nothing.
 		public void AdvanceTime (float passedTime) {
-			Time += passedTime;
 		}
 	}
 }

@@ -83,7 +83,6 @@ namespace UnityEngine
 
 		public T GetComponent<T>() { return (T)(object)components.FirstOrDefault(c => c is T); }
 		public Component GetComponent(Type type) { return components.FirstOrDefault(c => type.IsInstanceOfType(c)); }
-		public T GetComponentInChildren<T>() { return GetComponentsInChildren<T>(false).FirstOrDefault(); }
 		public T[] GetComponentsInChildren<T>(bool includeInactive)
 		{
 			List<T> found = new List<T>();
@@ -137,7 +136,6 @@ namespace UnityEngine
 		public T GetComponent<T>() { return gameObject.GetComponent<T>(); }
 		public Component GetComponent(Type type) { return gameObject.GetComponent(type); }
 		public T[] GetComponentsInChildren<T>(bool includeInactive) { return gameObject.GetComponentsInChildren<T>(includeInactive); }
-		public T GetComponentInChildren<T>() { return gameObject.GetComponentInChildren<T>(); }
 		public Camera camera { get { return GetComponent<Camera>(); } }
 		public Renderer renderer { get { return GetComponent<Renderer>(); } }
 	}
@@ -158,9 +156,6 @@ namespace UnityEngine
 			co.Resume();
 			return co;
 		}
-		public void StopCoroutine(Coroutine co) { if (co != null) co.done = true; }
-		public void StopAllCoroutines() { foreach (Coroutine co in Engine.coroutines) if (co.owner == this) co.done = true; }
-		public static void print(object message) { Debug.Log(message); }
 	}
 
 	public class Transform : Component
@@ -232,8 +227,6 @@ namespace UnityEngine
 	/// <summary>A scene load; the stand-in loads at once, so it is always done.</summary>
 	public class AsyncOperation : YieldInstruction
 	{
-		public bool isDone { get { return true; } }
-		public float progress { get { return 1; } }
 	}
 
 	public class Coroutine : YieldInstruction

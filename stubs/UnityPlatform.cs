@@ -40,7 +40,6 @@ namespace UnityEngine
 		public TouchPhase phase;
 		public Vector2 deltaPosition;
 		public float deltaTime;
-		public Vector2 position;
 	}
 
 	/// <summary>Input as set by the host for the next frame; cleared after each frame.</summary>
