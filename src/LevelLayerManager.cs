@@ -147,9 +147,9 @@ public class LevelLayerManager : MonoBehaviour {
 	}
 
 	public void loadFrontLevels(){
-		// Stops once the earliest level shown is 1 or below; otherwise it moves back one page and
-		// loads it.
-		if (openLevel - 4 + currentPage * 8 <= 0) {
+		// Stops once the earliest level shown is 1 or below, or while a page still loads; otherwise
+		// it moves back one page and loads it.
+		if (openLevel - 4 + currentPage * 8 <= 0 || loadPart.activeSelf) {
 			return;
 		}
 		currentPage--;

@@ -699,12 +699,12 @@ public class MapManager : MonoBehaviour {
 				}
 				if (scrollPositionX > 0) {
 					lastDeltaPosX = 1;
-					// Scrolling right stops when the last level is at x -5.2 or more; from -4.5
-					// more levels ahead are loaded and the fling is reversed.
-					if (levelMgr.levelObjs [levelMgr.levelObjs.Count - 1].transform.position.x >= -5.2f) {
+					// Scrolling right stops when the last level is at x -4.5 or more; from -5.2
+					// the earlier page of levels is loaded and the fling is reversed.
+					if (levelMgr.levelObjs [levelMgr.levelObjs.Count - 1].transform.position.x >= -4.5f) {
 						scrollPositionX = 0;
 						lastDeltaPosX = 0;
-					} else if (levelMgr.levelObjs [levelMgr.levelObjs.Count - 1].transform.position.x >= -4.5f) {
+					} else if (levelMgr.levelObjs [levelMgr.levelObjs.Count - 1].transform.position.x >= -5.2f) {
 						lastDeltaPosX = -scrollPositionX;
 						levelMgr.loadFrontLevels ();
 					}

@@ -27,6 +27,9 @@ public class PropSaleTip : MonoBehaviour {
 		this.choice_types = new int[5];
 		this.money = 0;
 		this.totleMoney.text = AngleInfo.Angle.Gold+"";
+		for (int i = 0; i < choice_btns.Length; i++) {
+			choice_btns [i].SetActive (false);
+		}
 		// White and green are preselected, so money starts as their combined sell value.
 		OnCheck_1Click ();
 		OnCheck_2Click ();

@@ -145,8 +145,10 @@ public class RoleUpTip : MonoBehaviour {
 
 	public void OnCLoseBtnClick()
 	{
-		// Closing gives back the state set to 2 in initInfo.
+		// Closing gives back the state set to 2 in initInfo, and the tap guard, whose reset in
+		// doUpAnim stops with the pooled panel.
 		AngelInfoPart.angelState = 1;
+		clickProtect = false;
 		Singleton<MapPrefabPoolManager>.Instance.spawnPool.Despawn(this.transform);
 	}
 }

@@ -114,10 +114,22 @@ public class RoleView : MonoBehaviour {
 		}
 	}
 
+	//角色升级
+	public void OnRoleUpClick(){
+		SoundManager.getInstance ().Play (SoundInfo.getMusicName (FileType.SOUND_BUTTON));
+		Singleton<MapPrefabPoolManager>.Instance.addPool ("RoleUpTip");
+		GameObject obj = Singleton<MapPrefabPoolManager>.Instance.spawnPool.Spawn ("RoleUpTip").gameObject;
+		obj.transform.parent = this.transform;
+		obj.GetComponent<RectTransform> ().localScale = new Vector3 (1, 1, 1);
+		obj.GetComponent<RectTransform> ().localPosition = Vector3.zero;
+		obj.GetComponent<RoleUpTip> ().initInfo (this);
+	}
+
 	public void closeView(){
 		SoundManager.getInstance ().Play (SoundInfo.getMusicName (FileType.SOUND_BUTTON));
 		closePropInfo ();
 		AngelInfoPart.angelActive = false;
+		MapAngelManager.updateInfo = true;
 		MapManager.canTouch = true;
 		mapManager.chargeFightChange ();
 		mapManager.dealPayTip ();

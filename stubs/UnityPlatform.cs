@@ -253,7 +253,10 @@ namespace UnityEngine
 					if (existing == null) { child.transform.SetParent(parent); made.Add(child); }
 					parent = child.transform;
 				}
-				foreach (string c in line.Substring(colon + 1).Split(' ', StringSplitOptions.RemoveEmptyEntries)) child.AddComponent(Resolve(c));
+				foreach (string c in line.Substring(colon + 1).Split(' ', StringSplitOptions.RemoveEmptyEntries)) {
+					if (c == "inactive") child.active = false;
+					else child.AddComponent(Resolve(c));
+				}
 			}
 			foreach (GameObject o in made) foreach (Component c in o.components.ToArray()) FillFields(c, 0);
 			foreach (GameObject o in made) o.building = false;

@@ -65,7 +65,7 @@ public class MapTests : GameTest
 	[Fact]
 	public void DragMovesTheLevelsFlingsStopsAtTheEndsAndLoadsTheEarlierPage()
 	{
-		Map();
+		Map(30);
 		LevelLayerManager levels = Find<LevelLayerManager>();
 		Transform layer = levels.transform;
 		Drag(1);
@@ -83,15 +83,13 @@ public class MapTests : GameTest
 		Engine.Step(F);
 		Assert.Equal(x, layer.position.x);
 		Drag(20, 20);
-		Assert.InRange(levels.levelObjs.Last().transform.position.x, -5.2f, -4.6f);
-		Drag(-20, 40);
-		Assert.InRange(levels.levelObjs[0].transform.position.x, 3.4f, 4f);
-		levels.loadFrontLevels();
-		Engine.Run(0.5f);
-		levels.loadFrontLevels();
-		Engine.Run(0.5f);
-		Assert.Equal(Enumerable.Range(1, 14).Reverse().Select(i => "level_" + i), levels.levelObjs.Select(o => o.name));
+		Assert.Equal(Enumerable.Range(19, 16).Reverse().Select(i => "level_" + i), levels.levelObjs.Select(o => o.name));
 		Assert.False(levels.loadPart.activeSelf);
+		Drag(20, 150);
+		Assert.Equal(Enumerable.Range(1, 34).Reverse().Select(i => "level_" + i), levels.levelObjs.Select(o => o.name));
+		Assert.InRange(levels.levelObjs.Last().transform.position.x, -4.5f, -3.9f);
+		Drag(-20, 150);
+		Assert.InRange(levels.levelObjs[0].transform.position.x, 3.4f, 4f);
 		x = layer.position.x;
 		Drag(20, 5);
 		Assert.Equal(x + 3, layer.position.x, 3);

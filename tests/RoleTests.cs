@@ -185,6 +185,22 @@ public class RoleTests : GameTest
 	}
 
 	[Fact]
+	public void ReopenedSalePanelTicksOnlyWhiteAndGreen()
+	{
+		Map(new int[0], 312101, 313101, 315101);
+		Find<MapAngelManager>().angelIconClick();
+		GridViewManager grid = Find<RoleView>().gridViewScript;
+		grid.OnSaleAllClick();
+		PropSaleTip s = Find<PropSaleTip>();
+		s.OnCheck_4Click();
+		s.OnCancelBtnClick();
+		grid.OnSaleAllClick();
+		s = Find<PropSaleTip>();
+		Assert.Equal(new[] { true, true, false, false, false }, s.choice_btns.Take(5).Select(b => b.activeSelf));
+		Assert.Equal("400", s.moneyInfo.text);
+	}
+
+	[Fact]
 	public void RoleUpGuideRaisesTheRankForItsCostOrOffersGold()
 	{
 		MapManager map = Map(new int[0]);
@@ -218,6 +234,18 @@ public class RoleTests : GameTest
 		up.OnCLoseBtnClick();
 		Assert.Equal(1, AngelInfoPart.angelState);
 		Assert.Null(Find<RoleUpTip>());
+		RoleView view = Find<RoleView>();
+		AngleInfo.Angle.Gold = 1500;
+		view.OnRoleUpClick();
+		up = Find<RoleUpTip>();
+		Assert.Null(Find<RoleUpTipClick>());
+		up.OnUpBtnClick();
+		Assert.Equal(3, AngleInfo.Angle.Rank);
+		up.OnCLoseBtnClick();
+		view.closeView();
+		Engine.Step(0.1f);
+		MapAngelManager angel = Find<MapAngelManager>();
+		Assert.Equal(angel.levelNumSprites[3], angel.angleLevels[1].sprite);
 	}
 
 	[Fact]
