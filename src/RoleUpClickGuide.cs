@@ -12,12 +12,7 @@ public class RoleUpClickGuide : MonoBehaviour {
 	{
 		// This flag makes RoleUpTip add the click helper once, then delete the flag.
 		PlayerPrefs.SetInt("RoleUpTip",1);
-		Singleton<MapPrefabPoolManager>.Instance.addPool("RoleUpTip");
-		GameObject obj = Singleton<MapPrefabPoolManager>.Instance.spawnPool.Spawn("RoleUpTip").gameObject;
-		obj.transform.parent = this.transform.parent;
-		obj.GetComponent<RectTransform>().localScale = new Vector3 (1, 1, 1);
-		obj.GetComponent<RectTransform>().localPosition = new Vector3 (0, 0, 0);
-		obj.GetComponent<RoleUpTip>().initInfo(roleView);
+		roleView.OnRoleUpClick();
 		GameObject.Destroy(this.gameObject);
     }
 }

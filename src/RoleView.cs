@@ -116,7 +116,6 @@ public class RoleView : MonoBehaviour {
 
 	//角色升级
 	public void OnRoleUpClick(){
-		SoundManager.getInstance ().Play (SoundInfo.getMusicName (FileType.SOUND_BUTTON));
 		Singleton<MapPrefabPoolManager>.Instance.addPool ("RoleUpTip");
 		GameObject obj = Singleton<MapPrefabPoolManager>.Instance.spawnPool.Spawn ("RoleUpTip").gameObject;
 		obj.transform.parent = this.transform;
