@@ -42,27 +42,7 @@ public class MapTopInfo : MonoBehaviour {
 
 	public void updateManualTime(int time){
 		manualInfo.text = AngleInfo.Angle.Manual + "";
-		if (time >= 60) {
-			if (time / 60 < 10) {
-				if (time % 60 < 10) {
-					timer.text = "剩余时间 0" + time / 60 + ":0" + time % 60;
-				} else {
-					timer.text = "剩余时间 0" + time / 60 + ":" + time % 60;
-				}
-			} else {
-				if (time % 60 < 10) {
-					timer.text = "剩余时间 " + time / 60 + ":0" + time % 60;
-				} else {
-					timer.text = "剩余时间 " + time / 60 + ":" + time % 60;
-				}
-			}
-		} else {
-			if (time % 60 < 10) {
-				timer.text = "剩余时间 00:0" + time % 60;
-			} else {
-				timer.text = "剩余时间 00:" + time % 60;
-			}
-		}
+		timer.text = "剩余时间 " + (time / 60).ToString ("00") + ":" + (time % 60).ToString ("00");
 	}
 
 	//点击钻石图标打开钻石商城（顶部图标进入）

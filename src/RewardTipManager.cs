@@ -31,8 +31,8 @@ public class RewardTipManager : MonoBehaviour {
 			return;
 		}
 		int dealType = 0;
-		for (int i = 0; i < GamePropManager.Instance.WearDecorationIds.Length; i++) {
-			PropInfo wearOne = ReadConfigureInfo.getPropInfo (GamePropManager.Instance.WearDecorationIds [i]);
+		foreach (int wearId in GamePropManager.Instance.WearDecorationIds) {
+			PropInfo wearOne = ReadConfigureInfo.getPropInfo (wearId);
 			if (wearOne.DecorationID.Equals (props [index].DecorationID)) {
 				dealType = props [index].Worth > wearOne.Worth ? 1 : 2;
 				break;

@@ -44,10 +44,7 @@ public class RoleView : MonoBehaviour {
 	}
 
 	public void initGridData(){
-		PropInfo[] props = new PropInfo[GamePropManager.Instance.BackpackIds.Length];
-		for (int i = 0; i < props.Length; i++) {
-			props [i] = ReadConfigureInfo.getPropInfo (GamePropManager.Instance.BackpackIds [i]);
-		}
+		PropInfo[] props = System.Array.ConvertAll (GamePropManager.Instance.BackpackIds, ReadConfigureInfo.getPropInfo);
 		gridViewScript.initItemData (this, props);
 	}
 

@@ -333,7 +333,6 @@ namespace UnityEngine
 				string scene = pendingScene;
 				pendingScene = null;
 				foreach (GameObject o in objects.ToArray()) if (!o.keepOnLoad && o.transform.parent == null) o.DestroyTree();
-				foreach (Coroutine co in coroutines) if (co.owner.destroyed) co.done = true;
 				Application.loadedLevelName = scene;
 				if (LoadScene != null) LoadScene(scene);
 			}
