@@ -153,7 +153,8 @@ public class BackpackItem : MonoBehaviour
         if (propCount > 1)
         {
             propCount -= 1;
-            this.count.text = "" + propCount;
+            // As in initInfo, a single unit leaves the count empty.
+            this.count.text = propCount > 1 ? "" + propCount : string.Empty;
         }
         else
         {

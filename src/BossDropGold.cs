@@ -38,6 +38,7 @@ public class BossDropGold : MonoBehaviour {
 				
 				i = 0.0f;
 				time = 1.0f;
+				rate = 1d/time;
 				Vector3 startPosition = this.transform.position;
 				while (i < 1.0f) 
 				{	
@@ -95,6 +96,7 @@ public class BossDropGold : MonoBehaviour {
 				
 				i = 0.0f;          
 				time = 1.0f;          
+				rate = 1d/time;
 				Vector3 startPosition = this.transform.position;          
 				while (i < 1.0f) {          
 						i += Time.deltaTime * (float)rate;

@@ -65,9 +65,8 @@ public class DiamondsShopView : MonoBehaviour
             // With the Buy0.1 key set, the first config entry is dropped and item i shows entry
             // i+1. This needs at least one entry, or the array length would be -1.
             itemObj = new GameObject[diamondsShopInfos.Length-1];
-            // Height is (n/3 - 1 + n%3) * 210: 6 items give 210, 5 items give 420, 7 items give
-            // 420.
-            content.GetComponent<RectTransform>().sizeDelta = new Vector2(805f, (itemObj.Length / 3 - 1 + itemObj.Length % 3) * 210);
+            // Height is 210 per row of three after the first: 5 or 6 items give 210, 7 or 8 give 420.
+            content.GetComponent<RectTransform>().sizeDelta = new Vector2(805f, ((itemObj.Length + 2) / 3 - 1) * 210);
             for (int i = 0; i < itemObj.Length; i++)
             {
                 itemObj[i] = Instantiate(Resources.Load<GameObject>("Prefab/MapPool/DiamondShopItem"), Vector3.zero, Quaternion.identity) as GameObject;
@@ -80,7 +79,7 @@ public class DiamondsShopView : MonoBehaviour
         else
         {
             itemObj = new GameObject[diamondsShopInfos.Length];
-            content.GetComponent<RectTransform>().sizeDelta = new Vector2(805f, (itemObj.Length / 3 - 1 + itemObj.Length % 3) * 210);
+            content.GetComponent<RectTransform>().sizeDelta = new Vector2(805f, ((itemObj.Length + 2) / 3 - 1) * 210);
             for (int i = 0; i < itemObj.Length; i++)
             {
                 itemObj[i] = Instantiate(Resources.Load<GameObject>("Prefab/MapPool/DiamondShopItem"), Vector3.zero, Quaternion.identity) as GameObject;

@@ -270,7 +270,8 @@ public class EnterManager : MonoBehaviour
 
     public void gameBtnClick()
     {
-        if (!canClick)
+        // With no gem left there is nothing to spend, so the level is not entered.
+        if (!canClick || AngleInfo.Angle.Manual <= 0)
         {
             return;
         }

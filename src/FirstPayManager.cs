@@ -58,8 +58,8 @@ public class FirstPayManager : MonoBehaviour
     }
 
     /// <summary>
-    /// All six icon handlers are identical. The spawned PropInfoView is placed at the parent's
-    /// centre and gets no prop from here.
+    /// The six icon handlers differ only in the prop they show. The spawned PropInfoView is placed
+    /// at the parent's centre.
     /// </summary>
     public void OnIcon1Click()
     {
@@ -68,6 +68,7 @@ public class FirstPayManager : MonoBehaviour
         propInfoView.transform.parent = transform.parent;
         propInfoView.GetComponent<RectTransform>().localScale = new Vector3(1f, 1f, 1f);
         propInfoView.GetComponent<RectTransform>().localPosition = new Vector3(0f, 0f, 0f);
+        propInfoView.GetComponent<PropGUIView>().initInfo(props[0]);
     }
 
     public void OnIcon2Click()
@@ -77,6 +78,7 @@ public class FirstPayManager : MonoBehaviour
         propInfoView.transform.parent = transform.parent;
         propInfoView.GetComponent<RectTransform>().localScale = new Vector3(1f, 1f, 1f);
         propInfoView.GetComponent<RectTransform>().localPosition = new Vector3(0f, 0f, 0f);
+        propInfoView.GetComponent<PropGUIView>().initInfo(props[1]);
     }
 
     public void OnIcon3Click()
@@ -86,6 +88,7 @@ public class FirstPayManager : MonoBehaviour
         propInfoView.transform.parent = transform.parent;
         propInfoView.GetComponent<RectTransform>().localScale = new Vector3(1f, 1f, 1f);
         propInfoView.GetComponent<RectTransform>().localPosition = new Vector3(0f, 0f, 0f);
+        propInfoView.GetComponent<PropGUIView>().initInfo(props[2]);
     }
 
     public void OnIcon4Click()
@@ -95,6 +98,7 @@ public class FirstPayManager : MonoBehaviour
         propInfoView.transform.parent = transform.parent;
         propInfoView.GetComponent<RectTransform>().localScale = new Vector3(1f, 1f, 1f);
         propInfoView.GetComponent<RectTransform>().localPosition = new Vector3(0f, 0f, 0f);
+        propInfoView.GetComponent<PropGUIView>().initInfo(props[3]);
     }
 
     public void OnIcon5Click()
@@ -104,6 +108,7 @@ public class FirstPayManager : MonoBehaviour
         propInfoView.transform.parent = transform.parent;
         propInfoView.GetComponent<RectTransform>().localScale = new Vector3(1f, 1f, 1f);
         propInfoView.GetComponent<RectTransform>().localPosition = new Vector3(0f, 0f, 0f);
+        propInfoView.GetComponent<PropGUIView>().initInfo(props[4]);
     }
 
     public void OnIcon6Click()
@@ -113,6 +118,7 @@ public class FirstPayManager : MonoBehaviour
         propInfoView.transform.parent = transform.parent;
         propInfoView.GetComponent<RectTransform>().localScale = new Vector3(1f, 1f, 1f);
         propInfoView.GetComponent<RectTransform>().localPosition = new Vector3(0f, 0f, 0f);
+        propInfoView.GetComponent<PropGUIView>().initInfo(props[5]);
     }
 
     public void OnPayClick()

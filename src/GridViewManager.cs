@@ -86,7 +86,8 @@ public class GridViewManager : MonoBehaviour {
 		} else {
 			viewContent.GetComponent<RectTransform> ().sizeDelta = new Vector2 (viewContent.GetComponent<RectTransform> ().sizeDelta.x, orderprops.Count / 4 * 92);
 		}
-		// The cells are spawned in waitLoad, one frame later.
+		// The cells are spawned in waitLoad, one frame later; a load still running stops first.
+		StopAllCoroutines ();
 		StartCoroutine (waitLoad());
 	}
 
@@ -233,8 +234,11 @@ public class GridViewManager : MonoBehaviour {
 	public void clear(){
 		if (itemObjs != null) {
 			for (int i = 0; i < itemObjs.Length; i++) {
-				// Every entry is despawned, including the padding cells.
-				Singleton<MapPrefabPoolManager>.Instance.spawnPool.Despawn (itemObjs [i].transform);
+				// Every spawned entry is despawned, including the padding cells; a load cut short
+				// leaves the rest null.
+				if (itemObjs [i] != null) {
+					Singleton<MapPrefabPoolManager>.Instance.spawnPool.Despawn (itemObjs [i].transform);
+				}
 			}
 		}
 	}

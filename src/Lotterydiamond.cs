@@ -144,9 +144,8 @@ public class Lotterydiamond : MonoBehaviour
 
 		/* 20000金币抽奖 */
 		public  void goldLotteryClick(){
-				// The check is strictly greater, so a balance of exactly 20000 opens the gold
-				// purchase prompt instead of drawing.
-				if (AngleInfo.Angle.Gold >20000) {
+				// A balance of exactly 20000 pays for the draw.
+				if (AngleInfo.Angle.Gold >=20000) {
 						AngleInfo.Angle.Gold-=20000;
 					/* 抽取类型 */
 					lottery_type=0;
@@ -161,9 +160,8 @@ public class Lotterydiamond : MonoBehaviour
 		}
 		/* 50钻石抽奖 */
 		public void diamondLotteryClick(){
-				// Strictly greater, so exactly 50 diamonds opens the diamond shop instead of
-				// drawing.
-				if (AngleInfo.Angle.Diamonds >50) {
+				// Exactly 50 diamonds pay for the draw.
+				if (AngleInfo.Angle.Diamonds >=50) {
 						AngleInfo.Angle.Diamonds-=50;
 					/* 抽取类型 */
 					lottery_type=1;
@@ -192,6 +190,8 @@ public class Lotterydiamond : MonoBehaviour
 						// to have happened before.
 						Singleton<MapPrefabPoolManager>.Instance.spawnPool.Despawn (itemObjs [i].transform);
 				}
+				// Emptied, so a close or a repeat after a purchase prompt despawns them no second time.
+				itemObjs = new GameObject[0];
 				/* 再次抽奖判断类型 */
 				if (lottery_type > 0) {
 						diamondLotteryClick ();
@@ -218,10 +218,10 @@ public class Lotterydiamond : MonoBehaviour
 				yield return new WaitForSeconds (0.5f);
 				/* 显示多余的道具 */
 				/* 显示多余装备 */
-				wearWorths = new int[6];
+				wearWorths = new int[7];
 				this.showProps = new List<PropInfo> ();
-				// Worn items with DecorationID 7 are skipped; other IDs from 1 to 6 index
-				// wearWorths, so an ID outside that range would throw.
+				// Worn items with DecorationID 7 (the wing) are skipped, so a drawn wing compares
+				// with 0 and is offered; IDs 1 to 7 index wearWorths.
 				for (int i=0; i < GamePropManager.Instance.WearDecorationIds.Length; i++) {
 						PropInfo wearOne = ReadConfigureInfo.getPropInfo (GamePropManager.Instance.WearDecorationIds [i]);
 						if (wearOne.DecorationID != 7) {
@@ -435,6 +435,9 @@ public class Lotterydiamond : MonoBehaviour
 
 		/* 关闭界面 */
 		public void BtnCloseClick(){
+				// While a draw is still revealed (canLotteryAngin false) its items are not all
+				// spawned or stored yet, so the result cannot be closed.
+				if (showResult && !canLotteryAngin) {return;}
 				/*屏蔽触摸 */
 				MapManager.canTouch = false;
 				/*播放声音 */
@@ -444,12 +447,12 @@ public class Lotterydiamond : MonoBehaviour
 						/* 回收之前生成的物品 */
 						/*回收奖励盒子 */
 						if(openBox!=null)
-						{Singleton<MapPrefabPoolManager>.Instance.spawnPool.Despawn (openBox.transform);}
+						{Singleton<MapPrefabPoolManager>.Instance.spawnPool.Despawn (openBox.transform); openBox=null;}
 						/*回收奖励光芒 */
 						if(openLight!=null)
-						{Singleton<MapPrefabPoolManager>.Instance.spawnPool.Despawn (openLight.transform);}
-						// Despawns every revealed item; itemObjs must already exist, which
-						// showResult being true guarantees here.
+						{Singleton<MapPrefabPoolManager>.Instance.spawnPool.Despawn (openLight.transform); openLight=null;}
+						// Despawns every revealed item; the guard above leaves close to a finished
+						// draw, whose itemObjs exist.
 						for (int i=0; i < itemObjs.Length; i++) {
 								Singleton<MapPrefabPoolManager>.Instance.spawnPool.Despawn (itemObjs [i].transform);
 						}
@@ -466,6 +469,10 @@ public class Lotterydiamond : MonoBehaviour
 						// Closing from the idle state restores map touch and refreshes map
 						// indicators before despawning this panel.
 						mapManager.dealPayTip ();
+						// The showcase items go back to the pool with the panel, as the next open spawns its own.
+						foreach (LotteryItem item in showProplayer.GetComponentsInChildren<LotteryItem> (false)) {
+								Singleton<MapPrefabPoolManager>.Instance.spawnPool.Despawn (item.transform);
+						}
 						/*关闭当前界面 */
 						Singleton<MapPrefabPoolManager>.Instance.spawnPool.Despawn (this.transform);
 				}
@@ -474,11 +481,13 @@ public class Lotterydiamond : MonoBehaviour
 
 		/*单次抽奖关闭按钮 */
 		public void BtnBackClick(){
+			// As in BtnCloseClick, a draw still being revealed cannot be closed.
+			if (showResult && !canLotteryAngin) {return;}
 			if(openBox!=null)
-			{Singleton<MapPrefabPoolManager>.Instance.spawnPool.Despawn (openBox.transform);}
+			{Singleton<MapPrefabPoolManager>.Instance.spawnPool.Despawn (openBox.transform); openBox=null;}
 			/*回收奖励光芒 */
 			if(openLight!=null)
-			{Singleton<MapPrefabPoolManager>.Instance.spawnPool.Despawn (openLight.transform);}
+			{Singleton<MapPrefabPoolManager>.Instance.spawnPool.Despawn (openLight.transform); openLight=null;}
 			/*屏蔽触摸 */
 				MapManager.canTouch = false;
 				/*播放声音 */

@@ -40,6 +40,8 @@ public class ManualTip : MonoBehaviour {
 						dimaonsCount.color = ColorUtil._waite;
 				}
 				dimaonsCount.text = "2";
+				choice_type = 0;
+				choiceImg.GetComponent<RectTransform>().localPosition = new Vector3(-110,4,0);
 				currentDiamons.text = ""+AngleInfo.Angle.Diamonds;
 			
 				if(PlayerPrefs.GetInt("startRevivorManual") > 0)

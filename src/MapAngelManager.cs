@@ -106,9 +106,10 @@ public class MapAngelManager : MonoBehaviour {
 		}
 		//初始化猫眼战斗力
 		private void initFightValue(){
-				// Digits fill from index 0 leftward; values of 100000 or more match no branch and
-				// leave the previous images shown.
+				// Digits fill from index 0 leftward; values of 100000 or more show 99999, as levels
+				// over 999 show 999.
 				int value=AngleInfo.Angle.Effective;
+				if (value > 99999) {value = 99999;}
 				if (value < 10) {
 						fightNums [0].gameObject.SetActive (true);
 						fightNums [1].gameObject.SetActive (false);

@@ -293,9 +293,9 @@ public class MapManager : MonoBehaviour {
         levelLayer = Singleton<MapPrefabPoolManager>.Instance.spawnPool.Spawn("LevelLayerManager").gameObject;
         levelLayer.transform.parent = mapLayer.transform;
         levelLayer.transform.localScale = new Vector3(1, 1, 1);
-        // After a game scene with more than three levels open, the layer starts at x 2, so
-        // moveLevelLayer can slide it back to 0 after a win.
-        if (PlayerPrefs.GetInt("OpenLevelId") > 3 && PlayerPrefs.GetString("LastScene").Equals("GameScene"))
+        // After a won level with more than three levels open, the layer starts at x 2, so
+        // moveLevelLayer can slide it back to 0.
+        if (PlayerPrefs.GetInt("OpenLevelId") > 3 && PlayerPrefs.GetString("LastScene").Equals("WinScene"))
         {
             levelLayer.transform.position = new Vector3(2, levelLayer.transform.position.y, levelLayer.transform.position.z);
         }

@@ -17,6 +17,7 @@ public class ReviveTip : MonoBehaviour {
 
 	public void initInfo(int times){
 		this.onClick = false;
+		this.time = 0;
 		this.times = times;
 		// times is the revive count; cost is 2 diamonds per count and the sprite index is times-1,
 		// so numSprites needs one entry per possible count.

@@ -44,10 +44,13 @@ public class RewardPropTip : MonoBehaviour {
 		quality.sprite = Resources.Load<SpriteRenderer>("Prefab/IconPrefab/quality_"+info.Quality).sprite;
 		iconBg.sprite = Resources.Load<SpriteRenderer>("Prefab/IconPrefab/bottom_"+info.Quality).sprite;
 
-		// Set pieces hide the highlight and tag.
+		// Set pieces hide the highlight and tag; other props show them again on a reused tip.
 		if (info.SuitId > 0) {
 			icon_light.SetActive (false);
 			tag.SetActive (false);
+		} else {
+			icon_light.SetActive (true);
+			tag.SetActive (true);
 		}
 	}
 

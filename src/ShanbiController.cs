@@ -6,7 +6,8 @@ using System.Collections;
 /// </summary>
 public class ShanbiController : MonoBehaviour {
 	private SpriteRenderer spriteRenderer;
-	void Start () {
+	// OnEnable, not Start, so a pooled indicator spawned again floats up and despawns again.
+	void OnEnable () {
 		this.spriteRenderer = gameObject.GetComponent<SpriteRenderer> ();
 		StartCoroutine (moveNum ());
 	}

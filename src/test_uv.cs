@@ -13,9 +13,9 @@ public class test_uv : MonoBehaviour {
 	
 	// Update is called once per frame
 	void Update () {
-		// The fixed timestep, not the frame time, is used, so scroll speed depends on frame rate.
-		v2.x += Time.fixedDeltaTime * xspeed;
-		v2.y += Time.fixedDeltaTime * yspeed;
+		// The frame time is used, so the scroll speed is the same at any frame rate.
+		v2.x += Time.deltaTime * xspeed;
+		v2.y += Time.deltaTime * yspeed;
 		renderer.materials [0].mainTextureOffset = v2;
 	}
 }

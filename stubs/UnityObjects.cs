@@ -1,5 +1,5 @@
 // Stand-in for the Unity engine's object model: objects, components, transforms and the life of a
-// MonoBehaviour (Awake, Start, Update, coroutines). Frames are stepped by the host through Engine.
+// MonoBehaviour (Awake, OnEnable, Start, Update, coroutines). Frames are stepped by the host through Engine.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -78,7 +78,10 @@ namespace UnityEngine
 			if (active == value) return;
 			active = value;
 			if (value) Wake();
-			else foreach (Coroutine co in Engine.coroutines) if (!co.owner.gameObject.activeInHierarchy) co.done = true;
+			else {
+				foreach (Coroutine co in Engine.coroutines) if (!co.owner.gameObject.activeInHierarchy) co.done = true;
+				foreach (MonoBehaviour b in GetComponentsInChildren<MonoBehaviour>(true)) b.onEnabled = false;
+			}
 		}
 
 		public T GetComponent<T>() { return (T)(object)components.FirstOrDefault(c => c is T); }
@@ -104,14 +107,20 @@ namespace UnityEngine
 			return c;
 		}
 
-		/// <summary>Awake for each component not yet awake, when the object is active in the scene.</summary>
+		/// <summary>Awake for each component not yet awake, then OnEnable each time the object becomes active in the scene.</summary>
 		internal void Wake()
 		{
 			if (building || destroyed || !activeInHierarchy || !Engine.objects.Contains(this)) return;
 			foreach (Component c in components.ToArray()) {
-				if (c is MonoBehaviour && !((MonoBehaviour)c).awoken) {
-					((MonoBehaviour)c).awoken = true;
+				MonoBehaviour b = c as MonoBehaviour;
+				if (b == null) continue;
+				if (!b.awoken) {
+					b.awoken = true;
 					Engine.Call(c, "Awake");
+				}
+				if (!b.onEnabled && b.enabled) {
+					b.onEnabled = true;
+					Engine.Call(c, "OnEnable");
 				}
 			}
 			foreach (Transform child in transform.children.ToArray()) child.gameObject.Wake();
@@ -147,7 +156,7 @@ namespace UnityEngine
 
 	public class MonoBehaviour : Behaviour
 	{
-		internal bool awoken, started;
+		internal bool awoken, started, onEnabled;
 
 		public Coroutine StartCoroutine(IEnumerator routine)
 		{
@@ -155,6 +164,10 @@ namespace UnityEngine
 			Engine.coroutines.Add(co);
 			co.Resume();
 			return co;
+		}
+		public void StopAllCoroutines()
+		{
+			foreach (Coroutine co in Engine.coroutines) if (co.owner == this) co.done = true;
 		}
 	}
 

@@ -86,7 +86,9 @@ public class BattleTests : GameTest
 		Assert.True(AngleInfo.Angle.Diamonds == 4 && State == GameState.Rivive && !tip.gameObject.activeSelf);
 
 		State = GameState.Rivive;
-		ReviveTip late = Make<ReviveTip>("tip");
+		// the pool hands the same tip out again, and its countdown starts over
+		ReviveTip late = tip;
+		late.gameObject.SetActive(true);
 		late.initInfo(1);
 		Engine.Run(4.9f);
 		Assert.Equal(GameState.Rivive, State);
@@ -223,6 +225,10 @@ public class BattleTests : GameTest
 		Assert.False(baoji.gameObject.activeSelf || wave.gameObject.activeSelf);
 		Assert.Equal(new Vector3(0, 2.5f, 0), baoji.transform.localPosition);
 		Assert.Equal(0, critMark.color.a + baoji.numObjects[4].color.a);
+		// the dodge mark spawned again from the pool floats up again and goes back
+		dodge.SetActive(true);
+		Engine.Run(1.1f);
+		Assert.True(!dodge.activeSelf && dodge.transform.localPosition == new Vector3(0, 3f, 0));
 	}
 
 	[Fact]
@@ -314,7 +320,8 @@ public class BattleTests : GameTest
 		uv.xspeed = 2;
 		uv.yspeed = -1;
 		Engine.Run(0.05f, 1f / 60);
-		Assert.Equal<Vector3>(new Vector3(0.12f, -0.06f, 0), r.materials[0].mainTextureOffset);
+		Assert.Equal(0.1f, r.materials[0].mainTextureOffset.x, 4);
+		Assert.Equal(-0.05f, r.materials[0].mainTextureOffset.y, 4);
 	}
 
 	[Fact]

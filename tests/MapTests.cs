@@ -179,6 +179,13 @@ public class MapTests : GameTest
 			AngleInfo.Angle.Manual = 150;
 			enter.initInfo(9);
 			Assert.Equal("99", Shown(enter.manualNums, enter.manualSprites));
+			// with no gem the play button enters nothing
+			AngleInfo.Angle.Manual = 0;
+			enter.initInfo(9);
+			enter.gameBtnClick();
+			Engine.Run(1);
+			Assert.Equal(0, AngleInfo.Angle.Manual);
+			Assert.DoesNotContain("GameScene", scenes);
 		} finally {
 			info.FightValue = old;
 		}

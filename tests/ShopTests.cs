@@ -105,7 +105,7 @@ public class ShopTests : GameTest
 		Assert.Equal(new[] { "equip_1_5", "equip_2_5", "equip_3_5", "gold_icon", "gold_level", "manual_icon" }, offer.icons.Take(6).Select(i => i.sprite.name));
 		Assert.Equal(new[] { 5, 5, 5, 5, 5, 4 }.Select(q => "quality_" + q), offer.qualitys.Take(6).Select(i => i.sprite.name));
 		offer.OnIcon5Click();
-		Assert.NotNull(Find<PropGUIView>());
+		Assert.Equal("gold_level", Find<PropGUIView>().icon.sprite.name);
 		offer.OnPayClick();
 		Assert.Equal(1, PlayerPrefs.GetInt("payFailPoint_3"));
 		Engine.Step(1f / 30);
@@ -212,6 +212,12 @@ public class ShopTests : GameTest
 		tip.BtnCloseClick();
 		Assert.False(MapTopInfo.onTipState);
 		Assert.False(tip.gameObject.activeSelf);
+		// reopened from the pool after the five-gem choice: back to one gem for two diamonds
+		Assert.Same(tip, Spawn<ManualTip>(map, "ManualTip"));
+		tip.initInfo(2);
+		tip.BtnBuyClick();
+		Assert.Equal(10, AngleInfo.Angle.Manual);
+		Assert.Equal(8, AngleInfo.Angle.Diamonds);
 		MapManager.temp = 0;
 	}
 
@@ -242,15 +248,16 @@ public class ShopTests : GameTest
 		Assert.Equal("20000", lottery.goldNum.text);
 		Assert.Equal(1, PlayerPrefs.GetInt("FirstOpenLottery"));
 		Assert.NotNull(Named("guide_arrow(Clone)"));
-		AngleInfo.Angle.Gold = 20000;
+		AngleInfo.Angle.Gold = 19999;
 		lottery.goldLotteryClick();
-		Assert.Equal(20000, AngleInfo.Angle.Gold);
+		Assert.Equal(19999, AngleInfo.Angle.Gold);
 		Find<BuyGoldTip>().BtnCloseClick();
-		AngleInfo.Angle.Gold = 20001;
+		AngleInfo.Angle.Gold = 20000;
 		GamePropManager.Instance.WearDecorationIds = new[] { 316101, 316201, 316301, 316401, 316501, 316601 };
 		lottery.goldLotteryClick();
+		lottery.BtnCloseClick();
 		HashSet<string> seen = Watch(4.5f);
-		Assert.Equal(1, AngleInfo.Angle.Gold);
+		Assert.Equal(0, AngleInfo.Angle.Gold);
 		Assert.Equal(2, PlayerPrefs.GetInt("FirstOpenLottery"));
 		Assert.Null(Named("guide_arrow(Clone)"));
 		int[] stored = GamePropManager.Instance.BackpackIds;
@@ -261,20 +268,20 @@ public class ShopTests : GameTest
 		Assert.Equal("20000", lottery.againNum.text);
 		lottery.BtnBackClick();
 		Assert.Equal(Vector3.zero, lottery.showLotteryPart.transform.localScale);
-		AngleInfo.Angle.Diamonds = 51;
+		AngleInfo.Angle.Diamonds = 50;
 		GamePropManager.Instance.WearDecorationIds = new int[0];
-		// the last of a diamond draw's five comes from the first group of the special table that hits
+		// the last of a diamond draw's five comes from the first group of the special table that hits: a wing
 		DropPropInfo special = ReadConfigureInfo.ReadDropInfo(ReadConfigureInfo.ReadLotteryInfo(10, 2).SpcailId);
 		List<DropPropItem[]> groups = special.MutexPorps;
-		special.MutexPorps = new List<DropPropItem[]> { new[] { new DropPropItem { Id = 316601, DropProbability = 10000 } }, new[] { new DropPropItem { Id = 312101, DropProbability = 10000 } } };
+		special.MutexPorps = new List<DropPropItem[]> { new[] { new DropPropItem { Id = 310001, DropProbability = 10000 } }, new[] { new DropPropItem { Id = 312101, DropProbability = 10000 } } };
 		try {
 			lottery.diamondLotteryClick();
 			seen = Watch(4.5f);
 		} finally {
 			special.MutexPorps = groups;
 		}
-		Assert.Contains(Got(316601), seen);
-		Assert.Equal(1, AngleInfo.Angle.Diamonds);
+		Assert.Contains(Got(310001), seen);
+		Assert.Equal(0, AngleInfo.Angle.Diamonds);
 		Assert.Equal("50", lottery.againNum.text);
 		Assert.Equal(5, GamePropManager.Instance.BackpackIds.Length);
 		Assert.True(RewardTipManager.RewardOnTip);
