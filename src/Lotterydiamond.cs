@@ -69,7 +69,7 @@ public class Lotterydiamond : MonoBehaviour
 				/* 保存上下文 */
 				this.mapManager = mapManager;
 				/*首先需要将界面隐藏隐藏 */
-				((RectTransform)showLotteryPart.GetComponent(typeof(RectTransform))).localScale = Vector3.zero;
+				showLotteryPart.GetComponent<RectTransform>().localScale = Vector3.zero;
 				/* 初始化关卡开放的抽奖信息 */
 				StartCoroutine (initLotteryInfo ());
 		}
@@ -115,11 +115,11 @@ public class Lotterydiamond : MonoBehaviour
 						/* 初始化物品信息 */
 						for (int i=0; i < goldLottery.ShowIds.Length; i++) {
 								/*创建物品 */
-								GameObject itemObj = (GameObject)((Transform)Singleton<MapPrefabPoolManager>.Instance.spawnPool.Spawn ("LotteryItem")).gameObject;
-								itemObj.gameObject.transform.parent = showProplayer.gameObject.transform;
-								((RectTransform)itemObj.GetComponent(typeof(RectTransform))).localScale = new Vector3 (1, 1, 1);
+								GameObject itemObj = Singleton<MapPrefabPoolManager>.Instance.spawnPool.Spawn ("LotteryItem").gameObject;
+								itemObj.transform.parent = showProplayer.transform;
+								itemObj.GetComponent<RectTransform>().localScale = new Vector3 (1, 1, 1);
 								/*设置位置 */
-								((RectTransform)itemObj.GetComponent(typeof(RectTransform))).localPosition= new Vector3 (-268 + i * 110, -254, 0);
+								itemObj.GetComponent<RectTransform>().localPosition= new Vector3 (-268 + i * 110, -254, 0);
 								itemObj.GetComponent<LotteryItem> ().initInfo (ReadConfigureInfo.getPropInfo (goldLottery.ShowIds [i]), 1);
 						}
 						/* 判断是否第一次进入，如果是第一次进入就加入新手引导 */
@@ -129,15 +129,15 @@ public class Lotterydiamond : MonoBehaviour
 								PlayerPrefs.SetInt ("FirstOpenLottery", 1);
 								/*需要加入指引*/
 								Singleton<MapPrefabPoolManager>.Instance.addPool ("guide_arrow");
-								arrow = (GameObject)((Transform)Singleton<MapPrefabPoolManager>.Instance.spawnPool.Spawn ("guide_arrow")).gameObject;
-								arrow.gameObject.transform.parent = this.gameObject.transform;
-								((RectTransform)arrow.gameObject.GetComponent(typeof(RectTransform))).localScale = new Vector3 (1, 1, 1);
-								((RectTransform)arrow.gameObject.GetComponent(typeof(RectTransform))).localPosition = new Vector3 (-218, 254, 0);
+								arrow = Singleton<MapPrefabPoolManager>.Instance.spawnPool.Spawn ("guide_arrow").gameObject;
+								arrow.transform.parent = this.transform;
+								arrow.GetComponent<RectTransform>().localScale = new Vector3 (1, 1, 1);
+								arrow.GetComponent<RectTransform>().localPosition = new Vector3 (-218, 254, 0);
 								/* 显示按钮 */
 								btn_light = Instantiate(Resources.Load<GameObject>("Prefab/Pool/guide_button"), Vector3.zero, Quaternion.identity) as GameObject;
 								btn_light.transform.parent = goldNum.transform.parent;
-								((RectTransform)btn_light.gameObject.GetComponent(typeof(RectTransform))).localScale = new Vector3 (1, 1, 1);
-								((RectTransform)btn_light.gameObject.GetComponent(typeof(RectTransform))).localPosition = new Vector3 (0, -117, 0);
+								btn_light.GetComponent<RectTransform>().localScale = new Vector3 (1, 1, 1);
+								btn_light.GetComponent<RectTransform>().localPosition = new Vector3 (0, -117, 0);
 						}
 				
 		}
@@ -205,10 +205,10 @@ public class Lotterydiamond : MonoBehaviour
 		IEnumerator showLotteryTenText(){
 			for(int i=0;i<5;i++){
 				/* 生成获得物品的飘字 */
-				GameObject desc =(GameObject)((Transform) Singleton<MapPrefabPoolManager>.Instance.spawnPool.Spawn ("GetDropDesc")).gameObject;
+				GameObject desc =Singleton<MapPrefabPoolManager>.Instance.spawnPool.Spawn ("GetDropDesc").gameObject;
 				desc.transform.parent = gameObject.transform;
-				((RectTransform)desc.GetComponent(typeof(RectTransform))).localScale = new Vector3 (1, 1, 1);
-				((RectTransform)desc.GetComponent(typeof(RectTransform))).localPosition = new Vector3 (0, 0, 0);
+				desc.GetComponent<RectTransform>().localScale = new Vector3 (1, 1, 1);
+				desc.GetComponent<RectTransform>().localPosition = new Vector3 (0, 0, 0);
 				 desc.GetComponent<GetDropDesc> ().initInfo (descTexts[i]);
 				// Floating texts are staggered 0.3 seconds apart, then a further 0.5 seconds pass
 				// before the worn-gear comparison.
@@ -244,10 +244,10 @@ public class Lotterydiamond : MonoBehaviour
 			/*弹出多余装备提示 */
 			if(showProps.Count>0){
 				Singleton<MapPrefabPoolManager>.Instance.addPool ("RewardTipManager");
-				GameObject tip = (GameObject)((Transform)Singleton<MapPrefabPoolManager>.Instance.spawnPool.Spawn ("RewardTipManager")).gameObject;
+				GameObject tip = Singleton<MapPrefabPoolManager>.Instance.spawnPool.Spawn ("RewardTipManager").gameObject;
 				tip.transform.parent = gameObject.transform;
-				((RectTransform)tip.gameObject.GetComponent(typeof(RectTransform))).localPosition = Vector3.zero;
-				((RectTransform)tip.gameObject.GetComponent(typeof(RectTransform))).localScale = new Vector3 (1, 1, 1);
+				tip.GetComponent<RectTransform>().localPosition = Vector3.zero;
+				tip.GetComponent<RectTransform>().localScale = new Vector3 (1, 1, 1);
 				// Only items better than the worn piece in their slot reach the reward prompt.
 				tip.GetComponent<RewardTipManager> ().initInfo (showProps.ToArray ());
 			}
@@ -374,7 +374,7 @@ public class Lotterydiamond : MonoBehaviour
 				/* 保存抽奖得到的物品 */
 				lotteryProps=new PropInfo[times];
 				/* 显示抽取的物品并弹出 */
-				((RectTransform)showLotteryPart.GetComponent(typeof(RectTransform))).localScale = new Vector3 (1, 1, 1);
+				showLotteryPart.GetComponent<RectTransform>().localScale = new Vector3 (1, 1, 1);
 				/* 禁止再次抽奖 */
 				canLotteryAngin=false;
 				/* 标记已经可以显示抽奖得到的物品了 */
@@ -384,18 +384,18 @@ public class Lotterydiamond : MonoBehaviour
 				/* 生成打开宝箱动画打开 */
 				Singleton<MapPrefabPoolManager>.Instance.addPool ("open_box");
 				/*生成奖励箱子 */
-				openBox=(GameObject)((Transform) Singleton<MapPrefabPoolManager>.Instance.spawnPool.Spawn ("open_box")).gameObject;
+				openBox=Singleton<MapPrefabPoolManager>.Instance.spawnPool.Spawn ("open_box").gameObject;
 				openBox.transform.parent=gameObject.transform;
-				((RectTransform)openBox.GetComponent(typeof(RectTransform))).localScale = new Vector3 (1,1,1);
-				((RectTransform)openBox.GetComponent(typeof(RectTransform))).localPosition = new Vector3 (0,400,0);
+				openBox.GetComponent<RectTransform>().localScale = new Vector3 (1,1,1);
+				openBox.GetComponent<RectTransform>().localPosition = new Vector3 (0,400,0);
 				/* 延迟光芒等待动画主体显示 */
 				yield return new WaitForSeconds (0.5f);
 				/* 生成光芒 */
 				Singleton<MapPrefabPoolManager>.Instance.addPool ("open_light");
-				openLight=(GameObject)((Transform) Singleton<MapPrefabPoolManager>.Instance.spawnPool.Spawn ("open_light")).gameObject;
+				openLight=Singleton<MapPrefabPoolManager>.Instance.spawnPool.Spawn ("open_light").gameObject;
 				openLight.transform.parent=gameObject.transform;
-				((RectTransform)openLight.GetComponent(typeof(RectTransform))).localScale = new Vector3 (1,1,1);
-				((RectTransform)openLight.GetComponent(typeof(RectTransform))).localPosition = new Vector3 (-9,57,0);
+				openLight.GetComponent<RectTransform>().localScale = new Vector3 (1,1,1);
+				openLight.GetComponent<RectTransform>().localPosition = new Vector3 (-9,57,0);
 
 				/* 生成抽到的物品预制体 */
 				itemObjs=new GameObject[times];
@@ -404,17 +404,17 @@ public class Lotterydiamond : MonoBehaviour
 						// five fly out in sequence.
 						lotteryProps[i]=ReadConfigureInfo.getPropInfo( propIds[i]);
 						/* 生成物品 */
-						itemObjs[i] = (GameObject)((Transform)Singleton<MapPrefabPoolManager>.Instance.spawnPool.Spawn ("LotteryItem")).gameObject;
+						itemObjs[i] = Singleton<MapPrefabPoolManager>.Instance.spawnPool.Spawn ("LotteryItem").gameObject;
 						itemObjs[i].transform.parent = gameObject.transform;
 						// Scale starts at zero and is set to one before the tween; both writes
 						// happen in the same frame.
-						itemObjs[i].gameObject.transform.localScale = new Vector3 (0, 0,1);
-						itemObjs[i].gameObject.transform.localPosition = new Vector3 (0, 0);
+						itemObjs[i].transform.localScale = new Vector3 (0, 0,1);
+						itemObjs[i].transform.localPosition = new Vector3 (0, 0);
 						/* 初始化设置图片信息 */
 						itemObjs[i].GetComponent<LotteryItem> ().initInfo ( lotteryProps[i],1);
 						descTexts[i]="获得道具"+lotteryProps[i].Name;
 						/*添加动作 */
-						((RectTransform)itemObjs [i].GetComponent(typeof(RectTransform))).localScale = new Vector3 (1, 1, 1);
+						itemObjs [i].GetComponent<RectTransform>().localScale = new Vector3 (1, 1, 1);
 						float s = 0;
 						float time = 0.3f;
 						// rate is 1/0.3, so s reaches 1 in roughly 0.3 seconds regardless of frame
@@ -422,10 +422,10 @@ public class Lotterydiamond : MonoBehaviour
 						double rate = 1 / time;
 						while (s < 1) {
 								s += (float)(Time.deltaTime * rate);
-								((RectTransform)itemObjs[i].GetComponent(typeof(RectTransform))).localPosition =Vector3.Lerp(Vector3.zero, new Vector3 (-240 + i * 120,40, 0), Tween.easeOutBack (0, 1, s));
+								itemObjs[i].GetComponent<RectTransform>().localPosition =Vector3.Lerp(Vector3.zero, new Vector3 (-240 + i * 120,40, 0), Tween.easeOutBack (0, 1, s));
 								yield return 0;
 						}
-						((RectTransform)itemObjs[i].GetComponent(typeof(RectTransform))).localPosition =new Vector3 (-240 + i * 120,40, 0);
+						itemObjs[i].GetComponent<RectTransform>().localPosition =new Vector3 (-240 + i * 120,40, 0);
 
 				}
 				/* 显示描述 */
@@ -459,7 +459,7 @@ public class Lotterydiamond : MonoBehaviour
 						/* 是否显示标记 */
 						showResult = false;
 						/*重制抽奖显示层信息 */
-						((RectTransform)showLotteryPart.GetComponent(typeof(RectTransform))).localScale = Vector3.zero;
+						showLotteryPart.GetComponent<RectTransform>().localScale = Vector3.zero;
 
 				} else {
 						/*是否显示道具显示 */
@@ -499,27 +499,27 @@ public class Lotterydiamond : MonoBehaviour
 				/* 是否显示标记 */
 				showResult = false;
 				/*重制抽奖显示层信息 */
-				((RectTransform)showLotteryPart.GetComponent(typeof(RectTransform))).localScale = Vector3.zero;
+				showLotteryPart.GetComponent<RectTransform>().localScale = Vector3.zero;
 				
 		}
 		/*钻石购买 */
 		public void DimaondPay(){
 				Singleton<MapPrefabPoolManager>.Instance.addPool ("DiamondsShopView");
-				GameObject obj = (GameObject)((Transform)Singleton<MapPrefabPoolManager>.Instance.spawnPool.Spawn ("DiamondsShopView")).gameObject;
+				GameObject obj = Singleton<MapPrefabPoolManager>.Instance.spawnPool.Spawn ("DiamondsShopView").gameObject;
 				// Purchase views are parented next to this panel, not under it, so they stay when
 				// this panel is despawned.
-				obj.transform.parent = base.transform.parent;
-				((RectTransform)obj.gameObject.GetComponent(typeof(RectTransform))).localScale = new Vector3 (1, 1, 1);
-				((RectTransform)obj.gameObject.GetComponent(typeof(RectTransform))).localPosition = Vector3.zero;
+				obj.transform.parent = transform.parent;
+				obj.GetComponent<RectTransform>().localScale = new Vector3 (1, 1, 1);
+				obj.GetComponent<RectTransform>().localPosition = Vector3.zero;
 				obj.GetComponent<DiamondsShopView> ().initInfo (2);
 		}
 		/*金币购买 */
 		public void GoldPay(){
 				Singleton<MapPrefabPoolManager>.Instance.addPool ("BuyGoldTip");
-				GameObject obj =(GameObject)((Transform)Singleton<MapPrefabPoolManager>.Instance.spawnPool.Spawn ("BuyGoldTip")).gameObject;
-				obj.transform.parent = base.transform.parent;
-				((RectTransform)obj.gameObject.GetComponent(typeof(RectTransform))).localScale = new Vector3 (1, 1, 1);
-				((RectTransform)obj.gameObject.GetComponent(typeof(RectTransform))).localPosition = Vector3.zero;
+				GameObject obj =Singleton<MapPrefabPoolManager>.Instance.spawnPool.Spawn ("BuyGoldTip").gameObject;
+				obj.transform.parent = transform.parent;
+				obj.GetComponent<RectTransform>().localScale = new Vector3 (1, 1, 1);
+				obj.GetComponent<RectTransform>().localPosition = Vector3.zero;
 				obj.GetComponent<BuyGoldTip> ().initInfo (2);
 		}
 }

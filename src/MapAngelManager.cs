@@ -98,10 +98,10 @@ public class MapAngelManager : MonoBehaviour {
 				SoundManager.getInstance ().Play (SoundInfo.getMusicName (3));
 				/* 显示猫眼详细信息 */
 				Singleton<MapPrefabPoolManager>.Instance.addPool ("RoleView");
-				GameObject roleView = ((Transform)Singleton<MapPrefabPoolManager>.Instance.spawnPool.Spawn ("RoleView")).gameObject; 
-				roleView.gameObject.transform.parent = this.gameObject.transform.parent.parent;
-				((RectTransform)roleView.gameObject.GetComponent(typeof(RectTransform))).localPosition=Vector3.zero;
-				((RectTransform)roleView.gameObject.GetComponent(typeof(RectTransform))).localScale= new Vector3 (1, 1, 1);
+				GameObject roleView = Singleton<MapPrefabPoolManager>.Instance.spawnPool.Spawn ("RoleView").gameObject; 
+				roleView.transform.parent = this.transform.parent.parent;
+				roleView.GetComponent<RectTransform>().localPosition=Vector3.zero;
+				roleView.GetComponent<RectTransform>().localScale= new Vector3 (1, 1, 1);
 				roleView.GetComponent<RoleView> ().initInfo (mapManager);
 		}
 		//初始化猫眼战斗力
