@@ -52,7 +52,6 @@ public class DiamondsShopView : MonoBehaviour
     private void initDiamondsInfo()
     {
         ReadConfigureInfo.ReadDiamondsShopInfo();
-        diamondsShopInfos = new DiamondsShopInfo[ReadConfigureInfo._diamondsShopInfo.Count];
         diamondsShopInfos = ReadConfigureInfo._diamondsShopInfo.ToArray();
 
     }

@@ -66,8 +66,8 @@ public class GridViewManager : MonoBehaviour {
 		for (int i = 0; i < props.Length; i++) {
 			if (props [i].Overlap) {
 				bool had = false;
-				for(int l = 0; l < orderprops.ToArray().Length; l++){
-					if(props[i].Id == orderprops.ToArray() [l].Id){
+				for(int l = 0; l < orderprops.Count; l++){
+					if(props[i].Id == orderprops [l].Id){
 						had = true;
 						break;
 					}
@@ -103,7 +103,6 @@ public class GridViewManager : MonoBehaviour {
 				itemObjs = new GameObject[20];
 			}
 		}else{
-			itemObjs = new GameObject[orderprops.Count];
 			if (orderprops.Count > 20) {
 				itemObjs = new GameObject[orderprops.Count];
 			} else {

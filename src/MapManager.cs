@@ -455,7 +455,7 @@ public class MapManager : MonoBehaviour {
                 gamePayTip.transform.parent = guiLayer.transform;
                 gamePayTip.GetComponent<RectTransform>().localPosition = Vector3.zero;
                 gamePayTip.GetComponent<RectTransform>().localScale = new Vector3(1, 1, 1);
-                gamePayTip.GetComponent<GamePayTip>().initInfo((int)PlayerPrefs.GetInt("ShowPayPoint"));
+                gamePayTip.GetComponent<GamePayTip>().initInfo(PlayerPrefs.GetInt("ShowPayPoint"));
             }
             else
             {
@@ -638,7 +638,7 @@ public class MapManager : MonoBehaviour {
         // The bar is 4.64 units wide per percent, so 464 at 100 percent, and its centre moves by
         // half the width so the left edge stays at -232.
         loadImg.GetComponent<RectTransform>().sizeDelta=new Vector2(4.64f*loadProgress,16);
-        loadImg.GetComponent<RectTransform>().localPosition = new Vector3((float)loadImg.GetComponent<RectTransform>().sizeDelta.x / 2 - 480+248, -201, 0);
+        loadImg.GetComponent<RectTransform>().localPosition = new Vector3(loadImg.GetComponent<RectTransform>().sizeDelta.x / 2 - 480+248, -201, 0);
     }
 
 	/// <summary>
