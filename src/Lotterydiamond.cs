@@ -441,7 +441,7 @@ public class Lotterydiamond : MonoBehaviour
 				/*屏蔽触摸 */
 				MapManager.canTouch = false;
 				/*播放声音 */
-				SoundManager.getInstance ().Play (SoundInfo.getMusicName (4));
+				SoundManager.getInstance ().Play (SoundInfo.getMusicName (FileType.SOUND_BUTTON));
 				/* 如果是结果显示关闭 */
 				if (showResult) {
 						/* 回收之前生成的物品 */
@@ -491,7 +491,7 @@ public class Lotterydiamond : MonoBehaviour
 			/*屏蔽触摸 */
 				MapManager.canTouch = false;
 				/*播放声音 */
-				SoundManager.getInstance ().Play (SoundInfo.getMusicName (4));
+				SoundManager.getInstance ().Play (SoundInfo.getMusicName (FileType.SOUND_BUTTON));
 				/* 回收之前生成的物品 */
 				for (int i=0; i < itemObjs.Length; i++) {
 						Singleton<MapPrefabPoolManager>.Instance.spawnPool.Despawn (itemObjs [i].transform);

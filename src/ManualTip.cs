@@ -206,7 +206,7 @@ public class ManualTip : MonoBehaviour {
 								AngelInfoPart.angelState = 1;
 						}
 				}
-				SoundManager.getInstance().Play(SoundInfo.getMusicName(4));
+				SoundManager.getInstance().Play(SoundInfo.getMusicName(FileType.SOUND_BUTTON));
 				Singleton<MapPrefabPoolManager>.Instance.spawnPool.Despawn(transform);
 		}
 
@@ -220,7 +220,7 @@ public class ManualTip : MonoBehaviour {
 				}else{
 						dimaonsCount.color = ColorUtil._waite;
 				}
-				SoundManager.getInstance().Play(SoundInfo.getMusicName(4));
+				SoundManager.getInstance().Play(SoundInfo.getMusicName(FileType.SOUND_BUTTON));
 				choiceImg.GetComponent<RectTransform>().localPosition = new Vector3(-110,4,0);
 		}
 
@@ -234,7 +234,7 @@ public class ManualTip : MonoBehaviour {
 				}else{
 						dimaonsCount.color = ColorUtil._waite;
 				}
-				SoundManager.getInstance().Play(SoundInfo.getMusicName(4));
+				SoundManager.getInstance().Play(SoundInfo.getMusicName(FileType.SOUND_BUTTON));
 				choiceImg.GetComponent<RectTransform>().localPosition = new Vector3(172,4,0);
 		}
 }
