@@ -107,13 +107,13 @@ public class EnterManager : MonoBehaviour
         // without touching the timer.
         while (PlayerPrefs.GetInt("startRevivorManual") > 0)
         {
-            if (MapManager.temp < 600)
+            if (MapManager.manualPassTime < 600)
             {
                 if (PlayerPrefs.GetInt("AngelManual") < 5)
                 {
-                    // The remaining time is 600 minus MapManager.temp, in seconds: temp 125 shows
-                    // 475, formatted 07:55.
-                    updateManualTime(600 - MapManager.temp);
+                    // The remaining time is 600 minus MapManager.manualPassTime, in seconds: 125 passed
+                    // shows 475, formatted 07:55.
+                    updateManualTime(600 - MapManager.manualPassTime);
                 }
                 else
                 {
@@ -186,10 +186,9 @@ public class EnterManager : MonoBehaviour
     private IEnumerator openEnterPart()
     {
         float f = 0.0f;
-        // This local shadows the timer field; 0.5 with rate 2 makes the pop last about half a
-        // second.
-        float timer = 0.5f;
-        double rate = 1.0 / timer;
+        // 0.5 with rate 2 makes the pop last about half a second.
+        float time = 0.5f;
+        double rate = 1.0 / time;
         while (f < 1.0f)
         {
             f += (float)(Time.deltaTime * rate);

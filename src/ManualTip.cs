@@ -61,11 +61,11 @@ public class ManualTip : MonoBehaviour {
 		{
 				while(PlayerPrefs.GetInt("startRevivorManual") > 0)
 				{						
-						if(MapManager.temp < 600)
+						if(MapManager.manualPassTime < 600)
 						{	
 								if(PlayerPrefs.GetInt("AngelManual") < 5)
 								{
-										updateManualTime(600 - MapManager.temp);
+										updateManualTime(600 - MapManager.manualPassTime);
 								}else{
 										initManulInfo();
 								}
@@ -153,11 +153,11 @@ public class ManualTip : MonoBehaviour {
 								StartCoroutine(showDesc());
 						}else{
 								Singleton<MapPrefabPoolManager>.Instance.addPool("DiamondsShopView");
-								GameObject scwx = Singleton<MapPrefabPoolManager>.Instance.spawnPool.Spawn("DiamondsShopView").gameObject;
-								scwx.transform.parent = this.transform.parent;
-								scwx.GetComponent<RectTransform>().localScale = new Vector3(1,1,1);
-								scwx.GetComponent<RectTransform>().localPosition = Vector3.zero;
-								scwx.GetComponent<DiamondsShopView>().initInfo(2);
+								GameObject shop = Singleton<MapPrefabPoolManager>.Instance.spawnPool.Spawn("DiamondsShopView").gameObject;
+								shop.transform.parent = this.transform.parent;
+								shop.GetComponent<RectTransform>().localScale = new Vector3(1,1,1);
+								shop.GetComponent<RectTransform>().localPosition = Vector3.zero;
+								shop.GetComponent<DiamondsShopView>().initInfo(2);
 						}
 				}else{
 						if(AngleInfo.Angle.Diamonds >= 2)
@@ -186,11 +186,11 @@ public class ManualTip : MonoBehaviour {
 								StartCoroutine(showDesc());
 						}else{
 								Singleton<MapPrefabPoolManager>.Instance.addPool("DiamondsShopView");
-								GameObject scwx = Singleton<MapPrefabPoolManager>.Instance.spawnPool.Spawn("DiamondsShopView").gameObject;
-								scwx.transform.parent = this.transform.parent;
-								scwx.GetComponent<RectTransform>().localScale = new Vector3(1,1,1);
-								scwx.GetComponent<RectTransform>().localPosition = Vector3.zero;
-								scwx.GetComponent<DiamondsShopView>().initInfo(2);
+								GameObject shop = Singleton<MapPrefabPoolManager>.Instance.spawnPool.Spawn("DiamondsShopView").gameObject;
+								shop.transform.parent = this.transform.parent;
+								shop.GetComponent<RectTransform>().localScale = new Vector3(1,1,1);
+								shop.GetComponent<RectTransform>().localPosition = Vector3.zero;
+								shop.GetComponent<DiamondsShopView>().initInfo(2);
 						}
 				}
 		}

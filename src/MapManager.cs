@@ -487,7 +487,7 @@ public class MapManager : MonoBehaviour {
 		}
 	}
 
-	public static int temp=0;
+	public static int manualPassTime=0;
 	/// <summary>
 	/// start updateManual
 	/// </summary>
@@ -497,7 +497,7 @@ public class MapManager : MonoBehaviour {
 		// ReviveManulTime is a "ddHHmmss" stamp parsed as an int, e.g. day 05 14:03:20 gives
 		// 5140320, so each pair of digits is one field of the stamp.
 		int startTime=int.Parse(PlayerPrefs.GetString("ReviveManulTime"));
-		temp=0;
+		manualPassTime=0;
 		// Runs once a second for as long as startRevivorManual stays above zero; any code that
 		// clears the flag stops this loop.
 		while (PlayerPrefs.GetInt("startRevivorManual") > 0) {
@@ -505,26 +505,26 @@ public class MapManager : MonoBehaviour {
 			// Days, hours, minutes and seconds are each subtracted and weighted, so a time that
 			// crosses a minute, hour or day counts right: 5140320 to 6140320 gives 1*86400 = 86400
 			// seconds, and 5105950 to 5110003 gives 13.
-			temp=((nowTime/1000000)-(startTime/1000000))*3600*24
+			manualPassTime=((nowTime/1000000)-(startTime/1000000))*3600*24
 			+((nowTime%1000000/10000)-(startTime%1000000/10000))*3600
 				+((nowTime%1000000%10000/100)-(startTime%1000000%10000/100))*60
 				+((nowTime%1000000%10000%100)-(startTime%1000000%10000%100));
 			// One point of AngelManual is refilled per 600 seconds; below that the top bar shows
-			// the seconds left, e.g. temp 120 shows 480.
-			if(temp<600){
+			// the seconds left, e.g. manualPassTime 120 shows 480.
+			if(manualPassTime<600){
 				if (PlayerPrefs.GetInt ("AngelManual") < 5) {
-					topMgr.updateManualTime(600-temp);
+					topMgr.updateManualTime(600-manualPassTime);
 				} else {
 					PlayerPrefs.SetInt("startRevivorManual",0);
 					topMgr.initManulInfo();
 				}
 			}else{
 				// Whole 600 second periods are added and the total is capped at 5, e.g. 3 points
-				// plus temp 1900 gives 3 + 3 = 6, stored as 5.
-				if(PlayerPrefs.GetInt ("AngelManual") + (temp/600) > 5){
+				// plus manualPassTime 1900 gives 3 + 3 = 6, stored as 5.
+				if(PlayerPrefs.GetInt ("AngelManual") + (manualPassTime/600) > 5){
 					PlayerPrefs.SetInt ("AngelManual", 5);
 				}else{
-					PlayerPrefs.SetInt ("AngelManual", PlayerPrefs.GetInt ("AngelManual") + (temp/600));
+					PlayerPrefs.SetInt ("AngelManual", PlayerPrefs.GetInt ("AngelManual") + (manualPassTime/600));
 				}
 				topMgr.initManulInfo();
 				// While still below the cap, the timer restarts from now and startTime is reread,

@@ -177,7 +177,7 @@ public class ShopTests : GameTest
 		AngleInfo.Angle.Manual = 3;
 		AngleInfo.Angle.Diamonds = 11;
 		PlayerPrefs.SetInt("startRevivorManual", 1);
-		MapManager.temp = 130;
+		MapManager.manualPassTime = 130;
 		ManualTip tip = Spawn<ManualTip>(map, "ManualTip");
 		tip.initInfo(1);
 		Assert.True(MapTopInfo.onTipState);
@@ -218,7 +218,7 @@ public class ShopTests : GameTest
 		tip.BtnBuyClick();
 		Assert.Equal(10, AngleInfo.Angle.Manual);
 		Assert.Equal(8, AngleInfo.Angle.Diamonds);
-		MapManager.temp = 0;
+		MapManager.manualPassTime = 0;
 	}
 
 	[Fact]
@@ -227,14 +227,14 @@ public class ShopTests : GameTest
 		MapManager map = OpenMap();
 		AngleInfo.Angle.Manual = 4;
 		PlayerPrefs.SetInt("startRevivorManual", 1);
-		MapManager.temp = 540;
+		MapManager.manualPassTime = 540;
 		ManualTip tip = Spawn<ManualTip>(map, "ManualTip");
 		tip.initInfo(2);
 		Assert.Equal("剩余时间 01:00", tip.timer.text);
-		MapManager.temp = 541;
+		MapManager.manualPassTime = 541;
 		Engine.Run(1.1f);
 		Assert.Equal("剩余时间 00:59", tip.timer.text);
-		MapManager.temp = 0;
+		MapManager.manualPassTime = 0;
 	}
 
 	[Fact]
