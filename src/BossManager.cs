@@ -15,7 +15,7 @@ public class BossManager : MonoBehaviour {
 	private DragonBones.Armature armature;
 	private DragonBones.Armature lastArmature;
 
-	private GameObject Angle;
+	private GameObject boss;
 
 
 	private string armatureName;
@@ -23,7 +23,7 @@ public class BossManager : MonoBehaviour {
 
 	private string bossName = "boss_30005";
 
-	Vector3 anglePosition = new Vector3 (0, -1, 0);
+	Vector3 bossPosition = new Vector3 (0, -1, 0);
 
 	private bool isLoop;
 
@@ -52,10 +52,10 @@ public class BossManager : MonoBehaviour {
 		armature = factory.BuildArmature(armatureName, null, bossName, null, null);
 
 		//可以做一些预先设置缩放大小，位置等
-		Angle = (armature.Display as DragonBones.Display.UnityArmatureDisplay).Display;
+		boss = (armature.Display as DragonBones.Display.UnityArmatureDisplay).Display;
 
-		Angle.name = "Boss";
-		Angle.transform.position = anglePosition;
+		boss.name = "Boss";
+		boss.transform.position = bossPosition;
 
 		// Advancing once before adding to the clock gives the display a posed frame before its
 		// first visible update.
@@ -133,7 +133,7 @@ public class BossManager : MonoBehaviour {
 		// Needs loadAttackEffects to have run, and it runs only in Start when showEffect is set.
 		effectObj.SetActive (true);
 		effectObj.transform.localEulerAngles = Vector3.zero;
-		effectObj.transform.localPosition = anglePosition;
+		effectObj.transform.localPosition = bossPosition;
 
 		effectObj.GetComponent<ParticleAndAnimation> ().PlayOnce ();
 	}

@@ -45,12 +45,12 @@ public class GlobalManager : MonoBehaviour {
 		string anglePath = "RoleAnimations/tian_shi/texture";
 		// An "AngleResourse" value of 3 picks the alternate texture; any other value, including
 		// the missing-key default 0, keeps the base texture.
-		int s = PlayerPrefs.GetInt ("AngleResourse");
-		if (s == 3) {
+		int angleResourse = PlayerPrefs.GetInt ("AngleResourse");
+		if (angleResourse == 3) {
 			anglePath = "RoleAnimations/tian_shi/texture_2";
 		}
-		Texture tt = Resources.Load<Texture> (anglePath);
-		TextureAtlas myAtlas = new TextureAtlas (tt, atlasData);
+		Texture texture = Resources.Load<Texture> (anglePath);
+		TextureAtlas myAtlas = new TextureAtlas (texture, atlasData);
 		angle_factory.AddTextureAtlas (myAtlas);
 		angle_factory.AddSkeletonData (skeletonData, skeletonData.Name);
 	}
@@ -61,12 +61,12 @@ public class GlobalManager : MonoBehaviour {
 	public static void loadAngleSkill(){
 		angle_skill_factory = new UnityFactory ();
 		string anglePath = "RoleAnimations/tian_shi_skill/texture";
-		int s = PlayerPrefs.GetInt ("AngleResourse");
-		if (s == 3) {
+		int angleResourse = PlayerPrefs.GetInt ("AngleResourse");
+		if (angleResourse == 3) {
 			anglePath = "RoleAnimations/tian_shi_skill/texture_2";
 		}
-		Texture tt = Resources.Load<Texture> (anglePath);
-		TextureAtlas myAtlas = new TextureAtlas (tt, atlasData_skill);
+		Texture texture = Resources.Load<Texture> (anglePath);
+		TextureAtlas myAtlas = new TextureAtlas (texture, atlasData_skill);
 		angle_skill_factory.AddTextureAtlas (myAtlas);
 		angle_skill_factory.AddSkeletonData (skeletonData_skill, skeletonData_skill.Name);
 	}
@@ -87,20 +87,20 @@ public class GlobalManager : MonoBehaviour {
 		// A missing resource leaves txtAsset null, so .text throws before anything is cached.
 		TextAsset txtAsset = (TextAsset)Resources.Load (path + "/skeleton", typeof(TextAsset));
 		TextReader textReader = new StringReader (txtAsset.text);
-		Dictionary<string, object> readDictionaryData = Json.Deserialize (textReader) as Dictionary<string, object>;
-		SkeletonData ss_data = ObjectDataParser.ParseSkeletonData (readDictionaryData);
+		Dictionary<string, object> skeletonRawData = Json.Deserialize (textReader) as Dictionary<string, object>;
+		SkeletonData npcSkeletonData = ObjectDataParser.ParseSkeletonData (skeletonRawData);
 
-		Texture tt = Resources.Load<Texture> (path + "/texture");
+		Texture texture = Resources.Load<Texture> (path + "/texture");
 
 		// The texture image and its atlas JSON share the "texture" path and are told apart only by
 		// the requested type.
 		txtAsset = (TextAsset)Resources.Load (path + "/texture", typeof(TextAsset));
 		textReader = new StringReader (txtAsset.text);
-		Dictionary<string, object> readDictionary = Json.Deserialize (textReader) as Dictionary<string, object>;
-		AtlasData atlsData = AtlasDataParser.ParseAtlasData (readDictionary);
-		TextureAtlas myAtlas = new TextureAtlas (tt, atlsData);
+		Dictionary<string, object> atlasRawData = Json.Deserialize (textReader) as Dictionary<string, object>;
+		AtlasData npcAtlasData = AtlasDataParser.ParseAtlasData (atlasRawData);
+		TextureAtlas myAtlas = new TextureAtlas (texture, npcAtlasData);
 
-		factory.AddSkeletonData (ss_data, ss_data.Name);
+		factory.AddSkeletonData (npcSkeletonData, npcSkeletonData.Name);
 		factory.AddTextureAtlas (myAtlas);
 
 		npcResourses.Add (npcRes);

@@ -56,7 +56,7 @@ public class RewardPropTip : MonoBehaviour {
 
     void wearProp()
     {
-        string[] speTempStr = { "攻击","防御","血量","暴击","闪避"};
+        string[] statNames = { "攻击","防御","血量","暴击","闪避"};
         // Stats are captured before equipping so the differences can be reported afterwards.
         int[] oldPropleves = {AngleInfo.Angle.AttackLevel,AngleInfo.Angle.ProtectLevel,
                AngleInfo.Angle.Health,AngleInfo.Angle.Crit,AngleInfo.Angle.Sidestep};
@@ -154,11 +154,11 @@ public class RewardPropTip : MonoBehaviour {
             {
                 // The negative number already carries its minus sign, so the text reads e.g.
                 // "减少-5".
-                result.Add(speTempStr[i] + "减少" + changeInfos[i]);
+                result.Add(statNames[i] + "减少" + changeInfos[i]);
             }
             else if (changeInfos[i] > 0)
             {
-                result.Add(speTempStr[i] + "增加" + changeInfos[i]);
+                result.Add(statNames[i] + "增加" + changeInfos[i]);
             }
         }
 
