@@ -11,9 +11,6 @@ public class PropGUIView : UIBehaviour {
     public GameObject tag;
     #endregion
 
-    public PropGUIView() {
-    }
-
     public void initInfo(PropInfo info) {
         // Each sprite comes from a prefab under Resources that carries a SpriteRenderer; if that
         // prefab is missing, Load returns null and reading sprite throws.
