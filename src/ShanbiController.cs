@@ -6,7 +6,8 @@ using System.Collections;
 /// </summary>
 public class ShanbiController : MonoBehaviour {
 	private SpriteRenderer spriteRenderer;
-	// OnEnable, not Start, so a pooled indicator spawned again floats up and despawns again.
+	// OnEnable, not Start, so a pooled indicator spawned again floats up and despawns again;
+	// moveNum waits a frame so it rises from where the caller places it after Spawn.
 	void OnEnable () {
 		this.spriteRenderer = gameObject.GetComponent<SpriteRenderer> ();
 		StartCoroutine (moveNum ());
@@ -16,6 +17,7 @@ public class ShanbiController : MonoBehaviour {
 		float i = 0.0f;
 		// One over the duration; 1/1 means the effect lasts one second.
 		float rate = 1.0f/1.0f;
+		yield return 0;
 		Vector3 startPos = this.transform.localPosition;
 		while (i < 1.0f) {
 			i += Time.deltaTime * rate;

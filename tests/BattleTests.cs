@@ -210,13 +210,14 @@ public class BattleTests : GameTest
 		SpriteRenderer dodgeMark = Make<SpriteRenderer>("Shanbi");
 		GameObject dodge = dodgeMark.gameObject;
 		dodge.AddComponent<ShanbiController>();
+		dodge.transform.localPosition = new Vector3(0, 2, 0);
 		GoNextWaveTip wave = Make<GoNextWaveTip>("GoNextWaveTip");
 
 		Engine.Run(1.1f);
 		Assert.True(hurt.gameObject.activeSelf);
 		Assert.InRange(hurt.transform.localPosition.y, 2.5f, 3.7f);
 		Assert.Equal(Vector3.one, baoji.transform.localScale);
-		Assert.True(!dodge.activeSelf && dodge.transform.localPosition == new Vector3(0, 1.5f, 0) && dodgeMark.color.a == 0);
+		Assert.True(!dodge.activeSelf && dodge.transform.localPosition == new Vector3(0, 3.5f, 0) && dodgeMark.color.a == 0);
 		Engine.Run(1);
 		Assert.True(!hurt.gameObject.activeSelf && hurt.transform.localPosition == new Vector3(0, 3.5f, 0));
 		Assert.Equal(0, hurt.numObjects[1].color.a);
@@ -227,8 +228,9 @@ public class BattleTests : GameTest
 		Assert.Equal(0, critMark.color.a + baoji.numObjects[4].color.a);
 		// the dodge mark spawned again from the pool floats up again and goes back
 		dodge.SetActive(true);
+		dodge.transform.localPosition = new Vector3(0, -1, 0);
 		Engine.Run(1.1f);
-		Assert.True(!dodge.activeSelf && dodge.transform.localPosition == new Vector3(0, 3f, 0));
+		Assert.True(!dodge.activeSelf && dodge.transform.localPosition == new Vector3(0, 0.5f, 0));
 	}
 
 	[Fact]
